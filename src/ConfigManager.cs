@@ -20,6 +20,22 @@ public class ConfigManager : Singleton<ConfigManager>
     #endregion
 
     /// <summary>
+    /// Loads every table from its data file in Resources; the song table from its two halves.
+    /// </summary>
+    public void LoadAllConfig()
+    {
+        LoadDataConfig(ref configString, GameConst.FILE_NAME_LOCAL_CONFIG_LOCALIZATION);
+        LoadDataConfig(ref configIAPData, GameConst.FILE_NAME_LOCAL_CONFIG_IAP_DATA);
+        LoadDataConfig(ref configUserLevel, GameConst.FILE_NAME_LOCAL_CONFIG_LEVEL);
+        LoadDataConfig(ref configDailyReward, GameConst.FILE_NAME_LOCAL_CONFIG_DAILYREWARD);
+        LoadDataConfig(ref configRoadData, "configroad");
+        LoadDataConfig(ref configSongData, GameConst.FILE_NAME_LOCAL_CONFIG_SONGDATAA, GameConst.FILE_NAME_LOCAL_CONFIG_SONGDATAB);
+        LoadDataConfig(ref configBallData, "configball");
+        LoadDataConfig(ref configChallengeData, "configchallenge");
+        LoadDataConfig(ref configGiftData, "configgift");
+    }
+
+    /// <summary>
     /// Loads a table only once; each path is appended in order into the same table between
     /// BeginLoadAppend and EndLoadAppend.
     /// </summary>

@@ -1,4 +1,3 @@
-using Evvezo.Core.Map;
 using Evvezo.Utils;
 using UnityEngine;
 using System;

@@ -1,4 +1,3 @@
-using Evvezo.Core.Map;
 using UnityEngine;
 using Spine.Unity;
 using Evvezo.Utils;

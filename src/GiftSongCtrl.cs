@@ -4,7 +4,6 @@ using TMPro;
 
 using Evvezo.Utils;
 using UnityEngine;
-using UnityEngine.Assertions;
 using UnityEngine.UI;
 
 public class GiftSongCtrl : MonoBehaviour

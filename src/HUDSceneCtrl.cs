@@ -1,14 +1,13 @@
 using Evvezo.CrossPromotion;
 using Evvezo.Utils;
 using DG.Tweening;
-using MoreMountains.Tools;
 using System;
 using System.Collections;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 
-public class HUDSceneCtrl : PersistentSingleton<HUDSceneCtrl>
+public class HUDSceneCtrl : MoreMountains.Tools.PersistentSingleton<HUDSceneCtrl>
 {
     [Header("HUD")]
     public GameObject profileHUD;

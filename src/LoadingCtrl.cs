@@ -34,7 +34,7 @@ public class LoadingCtrl : MonoBehaviour
 				        if (offLoadingBar)
 				        {
 					        GameManager.Instance.loadingBar.gameObject.SetActive(false);
-					       FollowCamera.Instance.ZoomCamera(-10,isZoom:true);
+					       FollowCamera.Instance.ZoomCamera(-10, startGame: true, timeDuration: 1f, showChatBox: false, inputease: Ease.OutCirc, returnStartValue: false);
 				        }
               });
 			lastValueProgressValue = value;

@@ -8,7 +8,6 @@ using Evvezo.Utils;
 using MoreMountains.Tools;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
-using MiniJSON;
 
 /// <summary>
 /// This is main control of the game

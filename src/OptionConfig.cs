@@ -1,6 +1,4 @@
 using Evvezo.Utils;
-using Facebook.Unity.Settings;
-using FilterManager;
 using ObserverPattern;
 using UnityEngine;
 

@@ -1,12 +1,9 @@
 using System.Collections.Generic;
-using Evvezo.Tuttop;
 using Evvezo.Utils;
 using DG.Tweening;
 using MoreMountains.Tools;
-using MoreMountains.TopDownEngine;
 using Spine.Unity;
 using UnityEngine;
-using static Evvezo.Tuttop.Const;
 
 // -------------------------------- //
 // Description: Player controller. //
@@ -429,7 +426,7 @@ public class PlayerController : MonoBehaviour
 
         // Revive changes visuals only; it does not set the state, so whoever calls it must set RUN
         // or UNDEAD for StateAction to choose a non-dead animation.
-        FollowCamera.Instance.ZoomCamera(-10f, false, 1f, false, Ease.OutCirc);
+        FollowCamera.Instance.ZoomCamera(-10f, false, 1f, false, Ease.OutCirc, false);
         StateAction();
         SetSmokeParticle(true);
         skeletonAnimation.gameObject.GetComponent<MeshRenderer>().enabled = true;

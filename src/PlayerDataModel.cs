@@ -1,7 +1,6 @@
 using FullSerializer;
 using System;
 using System.Collections.Generic;
-using Evvezo.ContentReader;
 using UnityEngine;
 
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.Assertions;
 using FullSerializer;
 using System.Text;
 using DG.Tweening;

@@ -42,7 +42,7 @@ public class RateUsCtrl : InfinityBaseDragItem
     }
     public void OnClickedNo()
     {
-        Singleton<SoundPalette>.Instance.PlaySoundEffect(SoundPalette.SOUND_EFFECT.CLICK);
+        MoreMountains.Tools.Singleton<SoundPalette>.Instance.PlaySoundEffect(SoundPalette.SOUND_EFFECT.CLICK);
         // Resetting the counter postpones the prompt until more songs are started.
         GameConst.RateLater = 0;
         this.gameObject.SetActive(false);

@@ -359,7 +359,7 @@ public class ResultCtrl : MonoBehaviour
         var roadId = ConfigManager.Instance.configSongData.GetSongDataById(currentSong).roadID;
         // StartGame passes false so the background colour is kept when play resumes.
         if (resetBackgroundColor)
-            FollowCamera.instance.TransferBackgroundColor(false, false);
+            FollowCamera.Instance.TransferBackgroundColor(false, false);
         window.gameObject.SetActive(false);
         _delayShowFail = false;
         pauseWindow.gameObject.SetActive(false);

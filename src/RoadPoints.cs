@@ -2,7 +2,6 @@ using Spine;
 using System;
 using UnityEngine;
 using System.Collections.Generic;
-using Evvezo.Core.Map;
 
 /// <summary>
 /// Road points in the order they were added; most lookups pair a point with the one after it.

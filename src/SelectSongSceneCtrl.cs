@@ -1,7 +1,5 @@
 using Evvezo.Utils;
-using BasicTools.ButtonInspector;
 using DG.Tweening;
-using Pool;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,4 +1,3 @@
-using Evvezo.Core.Map;
 using DG.Tweening;
 using MoreMountains.Tools;
 using Spine.Unity;

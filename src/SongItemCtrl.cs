@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using MoreMountains.Tools;
 using TMPro;
 using Evvezo.Utils;
 
@@ -144,7 +143,7 @@ public class SongItemCtrl : InfinityBaseDragItem
 
     public void OnClicked()
     {
-        Singleton<SoundPalette>.Instance.PlaySoundEffect(SoundPalette.SOUND_EFFECT.CLICK);
+        MoreMountains.Tools.Singleton<SoundPalette>.Instance.PlaySoundEffect(SoundPalette.SOUND_EFFECT.CLICK);
         switch (songStatus)
         {
             case SongStatus.STAR_LOCK:
@@ -164,7 +163,7 @@ public class SongItemCtrl : InfinityBaseDragItem
 
     void StartToPlay()
     {
-        Singleton<SoundPalette>.Instance.StopBGM();
+        MoreMountains.Tools.Singleton<SoundPalette>.Instance.StopBGM();
         // The rate-us "No" button resets this counter.
         GameConst.RateLater++;
         // The song must be set first, because the analytic reads it back from
@@ -186,13 +185,13 @@ public class SongItemCtrl : InfinityBaseDragItem
         int star = !isUnlockSong ? 0 : Singleton<PlayerDataService>.Instance.GetPlayerData().gameData.songDic[temp.id];
 
         //show notice
-        PersistentSingleton<HUDSceneCtrl>.Instance.OnShowNoticeUnlock(name, backgrounds[bgIndex], isUnlockSong, star, temp.id + 1);
+        MoreMountains.Tools.PersistentSingleton<HUDSceneCtrl>.Instance.OnShowNoticeUnlock(name, backgrounds[bgIndex], isUnlockSong, star, temp.id + 1);
     }
 	public void UnlockADayByAds()
     {
         ConfigSongItem temp = Singleton<ConfigManager>.Instance.configSongData.GetSongData()[currentIndex - 1];
-        PersistentSingleton<HUDSceneCtrl>.Instance.SetupPreviousSong(temp.id);
-        PersistentSingleton<HUDSceneCtrl>.Instance.ShowMessage(string.Format(SingletonMono<CyraraLocalization>.instance.GetString(206), temp.songName), true);
+        MoreMountains.Tools.PersistentSingleton<HUDSceneCtrl>.Instance.SetupPreviousSong(temp.id);
+        MoreMountains.Tools.PersistentSingleton<HUDSceneCtrl>.Instance.ShowMessage(string.Format(SingletonMono<CyraraLocalization>.instance.GetString(206), temp.songName), true);
     }
 
     public void CheckSongStartAnalytic()
@@ -206,10 +205,10 @@ public class SongItemCtrl : InfinityBaseDragItem
 #region Buttons Notice
     public void OnClickLeaderBoard()
     {
-        PersistentSingleton<HUDSceneCtrl>.Instance.profileHUD.gameObject.SetActive(false);
-        PersistentSingleton<HUDSceneCtrl>.Instance.OnShowLeaderBoard(currentIndex);
+        MoreMountains.Tools.PersistentSingleton<HUDSceneCtrl>.Instance.profileHUD.gameObject.SetActive(false);
+        MoreMountains.Tools.PersistentSingleton<HUDSceneCtrl>.Instance.OnShowLeaderBoard(currentIndex);
         AnalycticService.Instance.LogEvent("LBAccess", new Dictionary<string, object> { { "Value", "SongList" } });
-        Singleton<SoundPalette>.Instance.PlaySoundEffect(SoundPalette.SOUND_EFFECT.CLICK);
+        MoreMountains.Tools.Singleton<SoundPalette>.Instance.PlaySoundEffect(SoundPalette.SOUND_EFFECT.CLICK);
     }
 
     public void OnClickNotice()
@@ -222,17 +221,17 @@ public class SongItemCtrl : InfinityBaseDragItem
         int star = !isUnlockSong ? 0 : Singleton<PlayerDataService>.Instance.GetPlayerData().gameData.songDic[temp.id];
 
         //show notice
-        PersistentSingleton<HUDSceneCtrl>.Instance.OnShowNoticeUnlock(name, backgrounds[bgIndex], isUnlockSong, star, temp.id + 1);
+        MoreMountains.Tools.PersistentSingleton<HUDSceneCtrl>.Instance.OnShowNoticeUnlock(name, backgrounds[bgIndex], isUnlockSong, star, temp.id + 1);
     }
 #endregion
 
 #region Ads Reward
     public void UnlockSongByVideoReward()
     {
-        PersistentSingleton<HUDSceneCtrl>.Instance.tryThisSong = true;
+        MoreMountains.Tools.PersistentSingleton<HUDSceneCtrl>.Instance.tryThisSong = true;
         // This stores the list index, not the song id. The ad is only requested when a network is
         // reachable.
-        PersistentSingleton<HUDSceneCtrl>.Instance.trySongID = currentIndex;
+        MoreMountains.Tools.PersistentSingleton<HUDSceneCtrl>.Instance.trySongID = currentIndex;
         if (Application.internetReachability != NetworkReachability.NotReachable)
         {
             SingletonMono<AdsService>.Instance.ShowRewardedVideoAds(TypeReward.Ruby);

@@ -1,4 +1,3 @@
-using Evvezo.Puzzle;
 using Evvezo.Utils;
 using UnityEngine;
 using Facebook.Unity;

@@ -605,7 +605,7 @@ namespace Evvezo.CrossPromotion
             }
         }
 
-        private void OnClose()
+        public void OnClose()
         {
             ShowLog("OnClose");
             videoCross.Reset();
@@ -619,7 +619,7 @@ namespace Evvezo.CrossPromotion
             adsStatus = AdsStatus.FinishAds;
         }
 
-        private void OnClick()
+        public void OnClick()
         {
             ShowLog("OnClick");
             Application.OpenURL(currentAdsItem.app_link);

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-namespace Evvezo.Push
+namespace Evvezo.Utils
 {
     /// <summary>
     /// Lazily resolves one shared component of type T, searching the loaded scene first and

@@ -1,0 +1,527 @@
+// Stand-in player code: the menu scene ("SceneManager") as the Unity scene would hold it.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using Evvezo.CrossPromotion;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using static Host.SceneKit;
+
+namespace Host
+{
+    /// <summary>
+    /// Builds the menu: MainGameManager with its screen prefabs, the HUD with its layers, the menu
+    /// camera and the services. Every root outlives the GamePlay scene, so loading the menu again
+    /// finds them and builds nothing.
+    /// </summary>
+    public static class MenuScene
+    {
+        const int SongBackgrounds = 3;
+        const int Characters = 8;
+        const int Languages = 10;
+
+        public static void Build()
+        {
+            if (UnityEngine.Object.FindObjectOfType(typeof(MainGameManager)) != null)
+                return;
+
+            var roots = new List<GameObject>();
+
+            // Menu camera: hidden while a song plays, shown again on the way back.
+            var cameraRoot = Obj("MainCameraUI");
+            var cameraCtrl = cameraRoot.AddComponent<MainCameraUICtrl>();
+            cameraCtrl.cameraObj = Add<Camera>("Camera", cameraRoot.transform).gameObject;
+            roots.Add(cameraRoot);
+
+            // The HUD comes after the screens, over them.
+            var managerRoot = Obj("MainGameManager");
+            var hud = BuildHud();
+            var manager = managerRoot.AddComponent<MainGameManager>();
+            manager.mainGameConfigs = new GameConfigs();
+            manager.option = new OptionConfig();
+            manager.mainSizeScreen = Obj("MainSizeScreen", managerRoot.transform).AddComponent<RectTransform>();
+            manager.mainCamera = cameraCtrl.cameraObj;
+            manager.hUDSceneCtrl = hud;
+            manager.backgroundList = new List<BackgroundInfo> { new BackgroundInfo(), new BackgroundInfo() };
+            var initScene = BuildInitializeScene();
+            manager.initScenePreb = initScene;
+            manager.scenePrefabs = new List<GameObject>
+            {
+                initScene,
+                BuildSelectSongScene(),
+                BuildSettingScene(),
+                BuildShopScene()
+            };
+            roots.Add(managerRoot);
+            roots.Add(hud.gameObject);
+
+            roots.AddRange(BuildServices());
+
+            foreach (var root in roots)
+                UnityEngine.Object.DontDestroyOnLoad(root);
+        }
+
+        // ---- screens (prefabs under MainGameManager.mainSizeScreen) ----
+
+        static GameObject BuildInitializeScene()
+        {
+            var prefab = Engine.Prefab("InitializeScene");
+            prefab.AddComponent<RectTransform>();
+            prefab.AddComponent<InitializeSceneCtrl>();
+            Label("lbLoading", prefab.transform, "Loading...");
+            return prefab;
+        }
+
+        static GameObject BuildSelectSongScene()
+        {
+            var prefab = Engine.Prefab("SelectSongScene");
+            prefab.AddComponent<RectTransform>();
+            var ctrl = prefab.AddComponent<SelectSongSceneCtrl>();
+            ctrl.lbSongObtain = Label("lbSongObtain", prefab.transform);
+            ctrl.scroll = Add<ScrollRect>("Scroll", prefab.transform);
+            ctrl.contentParent = Obj("Content", ctrl.scroll.transform).AddComponent<RectTransform>();
+            ctrl.scroll.content = ctrl.contentParent;
+            ctrl.outLine = Obj("OutLine", prefab.transform).AddComponent<RectTransform>();
+            ctrl.SongItem = BuildSongItem();
+            ctrl.EmptyItem = Engine.Prefab("EmptyItem");
+            ctrl.EmptyItem.AddComponent<RectTransform>();
+            ctrl.RateUsItem = BuildRateUsItem();
+            // songScrollView stays empty: the list is built by hand (SetUpListSongs).
+            Button("btnCharacter", prefab.transform, "Characters");
+            return prefab;
+        }
+
+        static GameObject BuildSongItem()
+        {
+            var prefab = Engine.Prefab("SongItem");
+            prefab.AddComponent<RectTransform>();
+            var item = prefab.AddComponent<SongItemCtrl>();
+            item.itemBg = prefab.AddComponent<Image>();
+            Set(item, "leaderboardSprite", Add<Image>("btnLeaderBoard", prefab.transform));
+            Set(item, "playSprite", Add<Image>("btnPlay", prefab.transform));
+            item.lbSongName = Tmp("lbSongName", prefab.transform);
+            item.stars = new GameObject[3];
+            for (int i = 0; i < item.stars.Length; i++)
+                item.stars[i] = Label("star_" + i, prefab.transform, "*").gameObject;
+            // difficulty 1 shows the first mark, 2 the second; 0 shows none.
+            item.difficulty = new[]
+            {
+                Label("difficulty_1", prefab.transform, "Normal").gameObject,
+                Label("difficulty_2", prefab.transform, "Hard").gameObject
+            };
+            item.vocal = Label("vocal", prefab.transform, "Vocal").gameObject;
+            foreach (var go in item.stars)
+                go.SetActive(false);
+            foreach (var go in item.difficulty)
+                go.SetActive(false);
+            item.vocal.SetActive(false);
+            item.backgrounds = Sprites("bg_song_", SongBackgrounds);
+            item.backgroundsColor = new[] { Color.white, new Color(1f, 0.9f, 0.4f), new Color(0.5f, 0.9f, 1f) };
+            // Indexed by the status: STAR_LOCK, TRIAL, UNLOCK.
+            item.btnStatus = new[] { Spr("status_lock"), Spr("status_trial"), Spr("status_play") };
+            return prefab;
+        }
+
+        static GameObject BuildRateUsItem()
+        {
+            var prefab = Engine.Prefab("RateUsItem");
+            prefab.AddComponent<RectTransform>();
+            prefab.AddComponent<RateUsCtrl>();
+            Label("lbRateUs", prefab.transform, "Enjoying the game? Rate us!");
+            Button("btnYes", prefab.transform, "Yes");
+            Button("btnNo", prefab.transform, "Later");
+            return prefab;
+        }
+
+        static GameObject BuildSettingScene()
+        {
+            var prefab = Engine.Prefab("SettingScene");
+            prefab.AddComponent<RectTransform>();
+            var ctrl = prefab.AddComponent<SettingSceneCtrl>();
+            Label("lbTitle", prefab.transform, "Settings");
+            Label("lbMusic", prefab.transform, "Music");
+            ctrl.musicToggle = Toggle("MusicToggle", prefab.transform);
+            // The sound toggle is not shown: the music switch sets both (SaveMusicSetting).
+            ctrl.soundToggle = Toggle("SoundToggle", prefab.transform);
+            ctrl.soundToggle.gameObject.SetActive(false);
+            Label("lbLanguage", prefab.transform, "Language");
+            ctrl.lbCurrentLanguage = Label("lbCurrentLanguage", prefab.transform);
+            Button("btnRate", prefab.transform, "Rate us");
+            Button("btnClose", prefab.transform, "Close");
+            ctrl.shadownLayer = Obj("ShadowLayer", prefab.transform, false);
+            // The popup grows from scale 0 when opened and shrinks back when closed.
+            ctrl.languagePopupObj = Obj("LanguagePopup", prefab.transform);
+            ctrl.languagePopupObj.transform.localScale = Vector3.zero;
+            ctrl.languageContent = Obj("LanguageContent", ctrl.languagePopupObj.transform).transform;
+
+            var item = Engine.Prefab("LanguageItem");
+            var itemCtrl = item.AddComponent<LanguageItemCtrl>();
+            itemCtrl.flagIcon = item.AddComponent<Image>();
+            itemCtrl.languageName = Label("lbLanguageName", item.transform);
+            itemCtrl.pressIcon = Label("pressIcon", item.transform, "(selected)").gameObject;
+            ctrl.languageItemPrefabs = item;
+            return prefab;
+        }
+
+        static ToggleCustom Toggle(string name, Transform parent)
+        {
+            var toggle = Add<ToggleCustom>(name, parent);
+            toggle.btnSprite = toggle.gameObject.AddComponent<Image>();
+            toggle.lbToggle = Label("lbToggle", toggle.transform, "On");
+            toggle.OnSprite = Spr("toggle_on");
+            toggle.OffSprite = Spr("toggle_off");
+            return toggle;
+        }
+
+        static GameObject BuildShopScene()
+        {
+            var prefab = Engine.Prefab("ShopScene");
+            prefab.AddComponent<RectTransform>();
+            var ctrl = prefab.AddComponent<ShopSceneCtrl>();
+            Label("lbTitle", prefab.transform, "Shop");
+
+            var removeAds = Button("btnRemoveAds", prefab.transform, "Remove Ads");
+            Set(ctrl, "btnRemoveAds", removeAds);
+            Set(ctrl, "priceRemoveAds", Label("priceRemoveAds", removeAds.transform));
+
+            var infinity = Button("btnBuyInfinityHeart", prefab.transform, "Unlimited lives 24h");
+            Set(ctrl, "btnBuyInfinityHeart", infinity);
+            Set(ctrl, "priceInfinityHearts", Label("priceInfinityHearts", infinity.transform));
+
+            var freeHeart = Button("btnGet1Heart", prefab.transform, "Free heart (video)");
+            Set(ctrl, "btnGet1Heart", freeHeart);
+            Set(ctrl, "timeCountDownTMP", Tmp("timeCountDownTMP", freeHeart.transform));
+            Set(ctrl, "timeTMP", Tmp("timeTMP", freeHeart.transform));
+
+            var hearts50 = Button("btnBuy50Hearts", prefab.transform, "50 hearts");
+            Set(ctrl, "btnBuy50Hearts", hearts50);
+            Set(ctrl, "price50Hearts", Label("price50Hearts", hearts50.transform));
+
+            Button("btnClose", prefab.transform, "Close");
+            return prefab;
+        }
+
+        // ---- HUD (inactive until the init screen shows it) ----
+
+        static HUDSceneCtrl BuildHud()
+        {
+            var root = Obj("HUD", null, false);
+            var hud = root.AddComponent<HUDSceneCtrl>();
+            var t = root.transform;
+
+            hud.profileHUD = Obj("ProfileHUD", t);
+            var profile = hud.profileHUD.transform;
+            var normalHeart = Obj("NormalHeart", profile);
+            hud.lbLife = Label("lbLife", profile);
+            var infinityHeart = Obj("InfinityHeart", profile, false);
+            Label("lbInfinity", infinityHeart.transform, "Unlimited lives");
+            Set(hud, "lbHeartDuration", Label("lbHeartDuration", infinityHeart.transform));
+            Set(hud, "normalHeartObj", normalHeart);
+            Set(hud, "infinityHeartObj", infinityHeart);
+            hud.lifeCountDownObj = Obj("LifeCountDown", profile, false);
+            Label("lbLifeCountDown", hud.lifeCountDownObj.transform, "Next life refilling");
+            hud.lifeCountDownFill = Add<Image>("Fill", hud.lifeCountDownObj.transform);
+            hud.lifeCountDownFill.fillAmount = 0f;
+            hud.settingBtn = Button("btnSetting", profile, "Settings").gameObject;
+            Button("btnShop", profile, "Shop");
+
+            // Message popup: text, Play (HUDSceneCtrl.PlayPreviousSong) and OK, which closes it.
+            hud.CGMessage = Add<CanvasGroup>("Message", t);
+            hud.CGMessage.alpha = 0f;
+            hud.CGMessage.gameObject.SetActive(false);
+            hud.lbMessage = Tmp("lbMessage", hud.CGMessage.transform);
+            hud.btnPlayMessage = Button("btnPlayMessage", hud.CGMessage.transform, "Play").gameObject;
+            var confirm = Button("btnConfirmMessage", hud.CGMessage.transform, "OK");
+            var message = hud.CGMessage.gameObject;
+            confirm.onClick.AddListener(() => message.SetActive(false));
+            hud.btnConfirmMessage = confirm.gameObject;
+
+            hud.DailyReward = Obj("DailyReward", t, false);
+            hud.DailyReward.AddComponent<DailyReward>();
+
+            Set(hud, "leaderBoardUICtrl", BuildLeaderBoard(t));
+            Set(hud, "characterLayerCtrl", BuildCharacterLayer(t));
+            Set(hud, "giftSongCtrl", BuildGiftSong(t));
+            Set(hud, "giftCharacterCtrl", BuildGiftCharacter(t));
+            Set(hud, "noticeUnlockCtrl", BuildNoticeUnlock(t));
+
+            var exit = Add<ExitCtrl>("Exit", t);
+            Label("lbExitQuestion", exit.transform, "Do you want to quit the game?");
+            Button("btnExit", exit.transform, "Quit");
+            Button("btnBack", exit.transform, "Back");
+            exit.gameObject.SetActive(false);
+            Set(hud, "exitCtrl", exit);
+
+            var permission = Add<PermissionAndroidLayerCtrl>("PermissionLayer", t);
+            permission.requestPermissionContent = Obj("RequestPermission", permission.transform).transform;
+            Label("lbRequest", permission.requestPermissionContent, "Allow access to storage to play your own songs?");
+            permission.considerPermissionContent = Obj("ConsiderPermission", permission.transform).transform;
+            Label("lbConsider", permission.considerPermissionContent, "Without storage access your own songs cannot be played. You can allow it later in the settings.");
+            // Both panels pop in from a flat Y scale.
+            permission.requestPermissionContent.localScale = new Vector3(1f, 0f, 1f);
+            permission.considerPermissionContent.localScale = new Vector3(1f, 0f, 1f);
+            permission.gameObject.SetActive(false);
+            Set(hud, "permissionAndroidLayerCtrl", permission);
+
+            // Statistics: opened by the HUD's statistics button.
+            var statistic = Add<StatisticLayerCtrl>("StatisticLayer", t);
+            Label("lbStatisticTitle", statistic.transform, "Statistics");
+            statistic.lbGamePlay = Label("lbGamePlay", statistic.transform);
+            FillNulls(statistic);
+            statistic.transform.localScale = Vector3.zero;
+            statistic.gameObject.SetActive(false);
+            Button("btnStatistic", profile, "Statistics").onClick.AddListener(statistic.Show);
+
+            hud.buyDiamondLayerPrefab = BuildBuyDiamondLayer();
+            hud.premiumLayerPrefab = BuildPremiumLayer();
+            return hud;
+        }
+
+        static LeaderBoardUICtrl BuildLeaderBoard(Transform parent)
+        {
+            var ctrl = Add<LeaderBoardUICtrl>("LeaderBoard", parent);
+            var t = ctrl.transform;
+            // The code writes each label twice (TextMeshPro and legacy Text); the legacy copies sit
+            // in a hidden holder so each value shows once.
+            var legacy = Obj("LegacyTexts", t, false).transform;
+            Set(ctrl, "titleTMP", Tmp("titleTMP", t));
+            Set(ctrl, "titleText", Label("titleText", legacy));
+            var board = Obj("PanelLeaderBoard", t, false);
+            Set(ctrl, "panelLeaderBoard", board);
+            Set(ctrl, "topTMP", Tmp("topTMP", board.transform));
+            Set(ctrl, "topText", Label("topText", legacy));
+            Set(ctrl, "nameTMP", Tmp("nameTMP", board.transform));
+            Set(ctrl, "nameText", Label("nameText", legacy));
+            Set(ctrl, "scoreTMP", Tmp("scoreTMP", board.transform));
+            Set(ctrl, "scoreText", Label("scoreText", legacy));
+            Set(ctrl, "levelTMP", Tmp("levelTMP", board.transform));
+            Set(ctrl, "levelText", Label("levelText", legacy));
+            Set(ctrl, "parentItem", Obj("Rows", board.transform).transform);
+            var loading = Add<Animator>("Loading", board.transform);
+            Label("lbLoading", loading.transform, "Loading...");
+            Set(ctrl, "loadingAnimator", loading);
+            var login = Obj("PanelLoginFacebook", t, false);
+            Label("lbLogin", login.transform, "Log in with Facebook to see the ranking");
+            Button("btnLogin", login.transform, "Log in");
+            Set(ctrl, "panelLoginFacebook", login);
+
+            var row = Engine.Prefab("ItemLeaderBoard");
+            var rowCtrl = row.AddComponent<ItemLeaderBoard>();
+            var rowLegacy = Obj("LegacyTexts", row.transform, false).transform;
+            Set(rowCtrl, "topTxt", Tmp("topTxt", row.transform));
+            Set(rowCtrl, "topText", Label("topText", rowLegacy));
+            Set(rowCtrl, "nameTxt", Tmp("nameTxt", row.transform));
+            Set(rowCtrl, "nameText", Label("nameText", rowLegacy));
+            Set(rowCtrl, "scoreTxt", Tmp("scoreTxt", row.transform));
+            Set(rowCtrl, "scoreText", Label("scoreText", rowLegacy));
+            Set(rowCtrl, "levelTxt", Tmp("levelTxt", row.transform));
+            Set(rowCtrl, "levelText", Label("levelText", rowLegacy));
+            Set(rowCtrl, "iconTop", Add<Image>("iconTop", row.transform));
+            // Ranks 0..2 have their own icon, the rest share the fourth.
+            Set(rowCtrl, "listIconTop", Sprites("icon_top_", 4));
+            Set(ctrl, "ItemLeaderBoardPrefab", row);
+            Button("btnClose", t, "Close");
+            FillNulls(ctrl);
+            ctrl.gameObject.SetActive(false);
+            return ctrl;
+        }
+
+        static CharacterLayerCtrl BuildCharacterLayer(Transform parent)
+        {
+            // The controller's object stays active (its Awake sets Instance); the layer is layerRoot.
+            var ctrl = Add<CharacterLayerCtrl>("CharacterLayer", parent);
+            ctrl.layerRoot = Obj("CharacterLayerRoot", ctrl.transform, false);
+            Label("lbCharacters", ctrl.layerRoot.transform, "Characters");
+            ctrl.content = Obj("Content", ctrl.layerRoot.transform).transform;
+            Button("btnClose", ctrl.layerRoot.transform, "Close");
+            ctrl.avatars = Sprites("avatar_", Characters);
+
+            var item = Engine.Prefab("CharacterItem");
+            var itemCtrl = item.AddComponent<CharacterItem>();
+            Set(itemCtrl, "iconAvatar", Add<Image>("iconAvatar", item.transform));
+            Set(itemCtrl, "nameTMP", Tmp("nameTMP", item.transform));
+            Set(itemCtrl, "starTMP", Tmp("starTMP", item.transform));
+            var buy = Button("buyBtn", item.transform, "");
+            Set(itemCtrl, "buyBtn", buy);
+            Set(itemCtrl, "imageBtnBuy", buy.gameObject.AddComponent<Image>());
+            Set(itemCtrl, "buyTMP", Tmp("buyTMP", buy.transform));
+            itemCtrl.imgTick = Add<Image>("imgTick", item.transform);
+            itemCtrl.imgTick.color = Color.clear;
+            ctrl.itemPrefab = item;
+
+            var pack = Engine.Prefab("CharacterItemBuy");
+            var packCtrl = pack.AddComponent<CharacterItemBuy>();
+            Label("lbPack", pack.transform, "Premium Package");
+            var icons = new Image[Characters - 5];
+            for (int i = 0; i < icons.Length; i++)
+                icons[i] = Add<Image>("iconAvatar_" + i, pack.transform);
+            Set(packCtrl, "iconAvatar", icons);
+            var packBuy = Button("buyBtn", pack.transform, "");
+            Set(packCtrl, "buyBtn", packBuy);
+            Set(packCtrl, "imageBtnBuy", packBuy.gameObject.AddComponent<Image>());
+            Set(packCtrl, "buyTMP", Tmp("buyTMP", packBuy.transform));
+            ctrl.packPrefab = pack;
+            return ctrl;
+        }
+
+        static GiftSongCtrl BuildGiftSong(Transform parent)
+        {
+            var ctrl = Add<GiftSongCtrl>("GiftSong", parent);
+            Set(ctrl, "titleTMP", Tmp("titleTMP", ctrl.transform, "New song unlocked!"));
+            Set(ctrl, "songNameTMP", Label("songNameTMP", ctrl.transform));
+            Set(ctrl, "itemBg", Add<Image>("itemBg", ctrl.transform));
+            Set(ctrl, "backgrounds", Sprites("bg_song_", SongBackgrounds));
+            Button("btnPlay", ctrl.transform, "Play");
+            Button("btnBack", ctrl.transform, "Back");
+            ctrl.gameObject.SetActive(false);
+            return ctrl;
+        }
+
+        static GiftCharacterCtrl BuildGiftCharacter(Transform parent)
+        {
+            var ctrl = Add<GiftCharacterCtrl>("GiftCharacter", parent);
+            Set(ctrl, "titleTMP", Tmp("titleTMP", ctrl.transform, "New character!"));
+            Set(ctrl, "iconCharacter", Sprites("avatar_", Characters));
+            Set(ctrl, "avatarCharacter", Add<Image>("avatarCharacter", ctrl.transform));
+            Set(ctrl, "nameCharacterTMP", Tmp("nameCharacterTMP", ctrl.transform));
+            Set(ctrl, "starUnclockTMP", Tmp("starUnclockTMP", ctrl.transform));
+            Button("btnEquip", ctrl.transform, "Equip");
+            Button("btnBack", ctrl.transform, "Back");
+            ctrl.gameObject.SetActive(false);
+            return ctrl;
+        }
+
+        static NoticeUnlockCtrl BuildNoticeUnlock(Transform parent)
+        {
+            var ctrl = Add<NoticeUnlockCtrl>("NoticeUnlock", parent);
+            Set(ctrl, "nameSongTMP", Tmp("nameSongTMP", ctrl.transform));
+            Set(ctrl, "bgItemSong", Add<Image>("bgItemSong", ctrl.transform));
+            var panelStar = Obj("PanelStar", ctrl.transform, false);
+            Label("lbStars", panelStar.transform, "Get 2 stars on this song to unlock the next one");
+            var stars = new Image[3];
+            for (int i = 0; i < stars.Length; i++)
+                stars[i] = Add<Image>("star_" + i, panelStar.transform);
+            Set(ctrl, "panelStar", panelStar);
+            Set(ctrl, "stars", stars);
+            var panelLock = Obj("PanelLock", ctrl.transform, false);
+            Label("lbLock", panelLock.transform, "Unlock this song first");
+            Set(ctrl, "panelLock", panelLock);
+            Set(ctrl, "unlockbutton", Button("btnUnlock", ctrl.transform, "Unlock"));
+            ctrl.ActiveStar = Spr("star_on");
+            ctrl.DeactiveStar = Spr("star_off");
+            Button("btnClose", ctrl.transform, "Close");
+            ctrl.gameObject.SetActive(false);
+            return ctrl;
+        }
+
+        static GameObject BuildBuyDiamondLayer()
+        {
+            var prefab = Engine.Prefab("BuyDiamondLayer");
+            var ctrl = prefab.AddComponent<BuyDiamondLayerCtrl>();
+            ctrl.content = Obj("Content", prefab.transform).transform;
+            ctrl.content.localScale = new Vector3(1f, 0f, 1f);
+            Label("lbBuyDiamond", ctrl.content, "Get more");
+            Button("btnWatchVideo", ctrl.content, "Watch a video");
+            Button("btnGetMore", ctrl.content, "Get more");
+            return prefab;
+        }
+
+        static GameObject BuildPremiumLayer()
+        {
+            var prefab = Engine.Prefab("PremiumLayer");
+            var ctrl = prefab.AddComponent<PremiumLayerCtrl>();
+            Label("lbPremium", prefab.transform, "Premium");
+            ctrl.btnRestore = Button("btnRestore", prefab.transform, "Restore").gameObject;
+            return prefab;
+        }
+
+        // ---- services ----
+
+        static List<GameObject> BuildServices()
+        {
+            var sound = Add<SoundPalette>("SoundPalette");
+            FillNulls(sound);
+
+            var ads = Add<AdsService>("AdsService");
+            ads.ironSourceAdsManager = ads.gameObject.AddComponent<IronSourceAdsManager>();
+            ads.ironSourceAdsManager.ironSourceAppKey = "host-app-key";
+
+            var iap = Add<IAPService>("IAPService");
+
+            var localization = Add<CyraraLocalization>("CyraraLocalization");
+            localization.flagIcons = Sprites("flag_", Languages);
+
+            var push = Add<LocalPushManager>("LocalPushManager");
+            var backKey = Add<BackKeyManager>("BackKeyManager");
+
+            // Cross promotion: the panel opens when a setting link is given and its media loaded.
+            var cross = Add<InHouseCrossPromotion>("InHouseCrossPromotion");
+            var panelCR = Obj("PanelCR", cross.transform, false);
+            var panel = Add<Image>("Panel", panelCR.transform);
+            panel.gameObject.AddComponent<RectTransform>();
+            panel.rectTransform.sizeDelta = new Vector2(600f, 800f);
+            var imageCross = Add<Image>("ImageCross", panel.transform);
+            var video = Add<VideoCrossPromotion>("VideoCross", panel.transform);
+            video.image = Add<RawImage>("VideoImage", video.transform);
+            video.panel = Add<Image>("VideoPanel", video.transform);
+            Button("btnCrossClose", panelCR.transform, "Close");
+            Set(cross, "panelCR", panelCR);
+            Set(cross, "videoCross", video);
+            Set(cross, "imageCross", imageCross);
+            Set(cross, "panel", panel);
+
+            return new List<GameObject>
+            {
+                sound.gameObject, ads.gameObject, iap.gameObject, localization.gameObject,
+                push.gameObject, backKey.gameObject, cross.gameObject
+            };
+        }
+
+        // ---- small helpers ----
+
+        /// <summary>An object with a Button and, when given, a caption child.</summary>
+        static Button Button(string name, Transform parent, string caption)
+        {
+            var button = Add<Button>(name, parent);
+            if (!string.IsNullOrEmpty(caption))
+                Label("lb" + (name.StartsWith("btn") ? name.Substring(3) : name), button.transform, caption);
+            return button;
+        }
+
+        static TextMeshProUGUI Tmp(string name, Transform parent, string text = "")
+        {
+            var label = Add<TextMeshProUGUI>(name, parent);
+            label.text = text;
+            return label;
+        }
+
+        static Sprite Spr(string name)
+        {
+            return new Sprite { name = name };
+        }
+
+        static Sprite[] Sprites(string prefix, int count)
+        {
+            var sprites = new Sprite[count];
+            for (int i = 0; i < count; i++)
+                sprites[i] = Spr(prefix + i);
+            return sprites;
+        }
+
+        /// <summary>Sets a serialized field, private ones included, as the inspector does.</summary>
+        static void Set(object target, string field, object value)
+        {
+            for (var type = target.GetType(); type != null; type = type.BaseType)
+            {
+                var info = type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+                if (info != null)
+                {
+                    info.SetValue(target, value);
+                    return;
+                }
+            }
+            throw new MissingFieldException(target.GetType().Name, field);
+        }
+    }
+}

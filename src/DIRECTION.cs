@@ -1,0 +1,10 @@
+/// <summary>
+/// Heading of a road piece or decoration.
+/// </summary>
+public enum DIRECTION
+{
+    UP,
+    DOWN,
+    LEFT,
+    RIGHT
+}

@@ -1,0 +1,19 @@
+namespace Evvezo.CrossPromotion
+{
+    /// <summary>
+    /// creativeType is "image" or "video".
+    /// </summary>
+    public class CBInteractDetail
+    {
+        public string creativeType;
+
+        public CBInteractDetail()
+        {
+        }
+
+        public CBInteractDetail(string creativeType)
+        {
+            this.creativeType = creativeType;
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace ObserverPattern
+{
+    /// <summary>
+    /// Receives the messages an ObseverSubject sends.
+    /// </summary>
+    public interface IObserver
+    {
+        void ObserverUpdate(object message);
+    }
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Player levels are 1-based.
+/// </summary>
+public enum USER_LEVEL
+{
+    LVL_1 = 1
+}

@@ -1,0 +1,31 @@
+// Replacement for BestHTTP (HTTPResponse): the status and body of an answered request.
+using System.Text;
+
+namespace BestHTTP
+{
+    public class HTTPResponse
+    {
+        internal HTTPResponse(int statusCode, string message, byte[] data)
+        {
+            StatusCode = statusCode;
+            Message = message;
+            Data = data;
+        }
+
+        public int StatusCode { get; private set; }
+
+        public string Message { get; private set; }
+
+        internal byte[] Data { get; private set; }
+
+        public bool IsSuccess
+        {
+            get { return (StatusCode >= 200 && StatusCode < 300) || StatusCode == 304; }
+        }
+
+        public string DataAsText
+        {
+            get { return Data == null ? null : Encoding.UTF8.GetString(Data); }
+        }
+    }
+}
