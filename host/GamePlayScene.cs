@@ -1,6 +1,5 @@
 // Stand-in player code: what the Unity scene "GamePlay" and its prefabs would hold, built in code.
 using System;
-using System.Collections.Generic;
 using System.Reflection;
 using Spine.Unity;
 using TouchScript.Gestures;
@@ -32,7 +31,8 @@ namespace Host
 
         public static void Build()
         {
-            // Awake and OnEnable wait until the builder is done, as in a loaded scene.
+            // Awake and OnEnable wait until the builder is done, as in a loaded scene; the roots
+            // wake in this order.
             var camera = Obj("Main Camera");
             var ui = Obj("Canvas");
             var road = Obj("RoadManager");
@@ -334,11 +334,16 @@ namespace Host
             var gift = Obj("GiftSong", w, false);
             var giftSong = gift.AddComponent<GiftSongCtrl>();
             Set(giftSong, "backgrounds", new[] { Asset<Sprite>("giftBg") });
+            var giftTitle = Add<TMPro.TextMeshProUGUI>("titleTMP", gift.transform);
+            giftTitle.text = "New song unlocked!";
+            Set(giftSong, "titleTMP", giftTitle);
+            Button("btnPlay", gift.transform, "Play");
+            Button("btnBack", gift.transform, "Back");
             FillNulls(giftSong);
             result.giftSongLayer = giftSong;
-            var board = Obj("LeaderBoard", t, false).AddComponent<LeaderBoardUICtrl>();
+            var board = MenuScene.BuildLeaderBoard(t);    // the menu's layer and row prefab
+            Set(board, "btnHome", result.btnHome);
             Set(result, "leaderBoardUICtrl", board);
-            FillNulls(board);
 
             // Beat animation points (ShowAnimBpm) and the star that flies to the milestones.
             var bpm = Add<ShowAnimBpm>("ShowAnimBpm", t);

@@ -154,6 +154,7 @@ namespace Host
             ctrl.languagePopupObj = Obj("LanguagePopup", prefab.transform);
             ctrl.languagePopupObj.transform.localScale = Vector3.zero;
             ctrl.languageContent = Obj("LanguageContent", ctrl.languagePopupObj.transform).transform;
+            Button("btnCloseLanguage", ctrl.languagePopupObj.transform, "Done").onClick.AddListener(ctrl.OnCloseLanguagePopupClicked);
 
             var item = Engine.Prefab("LanguageItem");
             var itemCtrl = item.AddComponent<LanguageItemCtrl>();
@@ -231,7 +232,9 @@ namespace Host
             hud.CGMessage.alpha = 0f;
             hud.CGMessage.gameObject.SetActive(false);
             hud.lbMessage = Tmp("lbMessage", hud.CGMessage.transform);
-            hud.btnPlayMessage = Button("btnPlayMessage", hud.CGMessage.transform, "Play").gameObject;
+            var play = Button("btnPlayMessage", hud.CGMessage.transform, "Play");
+            play.onClick.AddListener(hud.PlayPreviousSong);
+            hud.btnPlayMessage = play.gameObject;
             var confirm = Button("btnConfirmMessage", hud.CGMessage.transform, "OK");
             var message = hud.CGMessage.gameObject;
             confirm.onClick.AddListener(() => message.SetActive(false));
@@ -256,8 +259,11 @@ namespace Host
             var permission = Add<PermissionAndroidLayerCtrl>("PermissionLayer", t);
             permission.requestPermissionContent = Obj("RequestPermission", permission.transform).transform;
             Label("lbRequest", permission.requestPermissionContent, "Allow access to storage to play your own songs?");
+            Button("btnYes", permission.requestPermissionContent, "Yes").onClick.AddListener(permission.OnYesClicked);
+            Button("btnNo", permission.requestPermissionContent, "No").onClick.AddListener(permission.OnNoClicked);
             permission.considerPermissionContent = Obj("ConsiderPermission", permission.transform).transform;
             Label("lbConsider", permission.considerPermissionContent, "Without storage access your own songs cannot be played. You can allow it later in the settings.");
+            Button("btnClose", permission.considerPermissionContent, "OK").onClick.AddListener(permission.OnCloseClicked);
             // Both panels pop in from a flat Y scale.
             permission.requestPermissionContent.localScale = new Vector3(1f, 0f, 1f);
             permission.considerPermissionContent.localScale = new Vector3(1f, 0f, 1f);
@@ -268,6 +274,7 @@ namespace Host
             var statistic = Add<StatisticLayerCtrl>("StatisticLayer", t);
             Label("lbStatisticTitle", statistic.transform, "Statistics");
             statistic.lbGamePlay = Label("lbGamePlay", statistic.transform);
+            Button("btnClose", statistic.transform, "Close").onClick.AddListener(statistic.OnCloseClicked);
             FillNulls(statistic);
             statistic.transform.localScale = Vector3.zero;
             statistic.gameObject.SetActive(false);
@@ -278,7 +285,7 @@ namespace Host
             return hud;
         }
 
-        static LeaderBoardUICtrl BuildLeaderBoard(Transform parent)
+        internal static LeaderBoardUICtrl BuildLeaderBoard(Transform parent)
         {
             var ctrl = Add<LeaderBoardUICtrl>("LeaderBoard", parent);
             var t = ctrl.transform;
@@ -302,7 +309,7 @@ namespace Host
             Label("lbLoading", loading.transform, "Loading...");
             Set(ctrl, "loadingAnimator", loading);
             var login = Obj("PanelLoginFacebook", t, false);
-            Label("lbLogin", login.transform, "Log in with Facebook to see the ranking");
+            Label("lbLoginHint", login.transform, "Log in with Facebook to see the ranking");
             Button("btnLogin", login.transform, "Log in");
             Set(ctrl, "panelLoginFacebook", login);
 
@@ -462,14 +469,20 @@ namespace Host
             panel.gameObject.AddComponent<RectTransform>();
             panel.rectTransform.sizeDelta = new Vector2(600f, 800f);
             var imageCross = Add<Image>("ImageCross", panel.transform);
-            var video = Add<VideoCrossPromotion>("VideoCross", panel.transform);
-            video.image = Add<RawImage>("VideoImage", video.transform);
-            video.panel = Add<Image>("VideoPanel", video.transform);
-            Button("btnCrossClose", panelCR.transform, "Close");
+            // The player stays active outside the hidden panel: it prepares the video before the panel opens
+            var video = Add<VideoCrossPromotion>("VideoCross", cross.transform);
+            video.image = Add<RawImage>("VideoImage", panel.transform);
+            video.panel = Add<Image>("VideoPanel", panel.transform);
+            imageCross.gameObject.AddComponent<Button>().onClick.AddListener(cross.OnClick);
+            Button("btnCrossClose", panelCR.transform, "Close").onClick.AddListener(cross.OnClose);
             Set(cross, "panelCR", panelCR);
             Set(cross, "videoCross", video);
             Set(cross, "imageCross", imageCross);
             Set(cross, "panel", panel);
+            // The inspector's setting link: empty unless the gameconfig a run gives carries "crossSettingLink"
+            var config = Resources.Load<TextAsset>("gameconfig");
+            if (config != null)
+                Set(cross, "crossSettingLink", JsonUtility.FromJson<CrossSetting>(config.text).crossSettingLink);
 
             return new List<GameObject>
             {
@@ -479,6 +492,12 @@ namespace Host
         }
 
         // ---- small helpers ----
+
+        /// <summary>The one key of gameconfig the host reads for the cross-promotion panel.</summary>
+        class CrossSetting
+        {
+            public string crossSettingLink;
+        }
 
         /// <summary>An object with a Button and, when given, a caption child.</summary>
         static Button Button(string name, Transform parent, string caption)

@@ -20,7 +20,16 @@ namespace Host
             Runner.Start(dataDir);
             string line;
             while (!UnityEngine.Engine.QuitRequested && (line = input.ReadLine()) != null)
-                Console.Write(Runner.Exec(line));
+            {
+                try
+                {
+                    Console.Write(Runner.Exec(line));
+                }
+                catch (Exception e) when (e is ArgumentException || e is IndexOutOfRangeException || e is FormatException)
+                {
+                    Console.WriteLine("error: " + e.Message);
+                }
+            }
             return 0;
         }
     }

@@ -82,7 +82,7 @@ namespace Host
 
         static void Show(Transform t, StringBuilder text)
         {
-            if (!t.gameObject.activeInHierarchy)
+            if (!t.gameObject.activeInHierarchy || t.localScale.x == 0f || t.localScale.y == 0f)
                 return;
             string value = t.GetComponent<Text>()?.text ?? t.GetComponent<TextMesh>()?.text ?? t.GetComponent<TMPro.TextMeshProUGUI>()?.text;
             if (!string.IsNullOrEmpty(value))
@@ -91,27 +91,33 @@ namespace Host
                 Show(t.GetChild(i), text);
         }
 
-        /// <summary>The first active object of that name, depth first from the roots.</summary>
+        /// <summary>
+        /// The first active object of that name, depth first from the roots; NAME#N is the Nth
+        /// (copies of one prefab share a name).
+        /// </summary>
         public static GameObject Find(string name)
         {
+            int nth = 1, mark = name.LastIndexOf('#');
+            if (mark > 0 && int.TryParse(name.Substring(mark + 1), out nth))
+                name = name.Substring(0, mark);
             foreach (var root in Engine.Roots())
             {
-                var found = Find(root.transform, name);
+                var found = Find(root.transform, name, ref nth);
                 if (found != null)
                     return found;
             }
             return null;
         }
 
-        static GameObject Find(Transform t, string name)
+        static GameObject Find(Transform t, string name, ref int nth)
         {
             if (!t.gameObject.activeInHierarchy)
                 return null;
-            if (t.name == name)
+            if (t.name == name && --nth == 0)
                 return t.gameObject;
             for (int i = 0; i < t.childCount; i++)
             {
-                var found = Find(t.GetChild(i), name);
+                var found = Find(t.GetChild(i), name, ref nth);
                 if (found != null)
                     return found;
             }
@@ -132,7 +138,22 @@ namespace Host
                 var values = new object[parameters.Length];
                 for (int i = 0; i < parameters.Length; i++)
                     values[i] = i < args.Length ? Convert(args[i], parameters[i].ParameterType) : parameters[i].DefaultValue;
-                info.Invoke(component, values);
+                try
+                {
+                    info.Invoke(component, values);
+                }
+                catch (TargetInvocationException e)
+                {
+                    // As Unity's console does, the handler's exception is logged and play goes on
+                    Debug.LogException(e.InnerException);
+                }
+                return;
+            }
+            // A button whose handler the scene wires as a listener
+            var button = go.GetComponent<Button>();
+            if (method == "onClick" && button != null)
+            {
+                button.onClick.Invoke();
                 return;
             }
             throw new ArgumentException("no public method " + method + " on " + objectName);

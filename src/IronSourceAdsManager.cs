@@ -170,8 +170,6 @@ public class IronSourceAdsManager : MonoBehaviour
         paramData["from"] = "IronSource";
         paramData["status"] = "request_ads_success";
         AdsService.Instance.LogEvent(eventInterstitial, paramData);
-        // Runs when the load succeeds, not when the ad is shown.
-        Evvezo.Utils.Singleton<UserPropertiesHelper>.Instance.ProcessDataBigQuery(TypeProcessBQ.ShowAdsFullScreen);
     }
     // Invoked when the interstitial ad attempt fails to load.
     void InterstitialAdLoadFailedEvent(IronSourceError error)
@@ -321,7 +319,7 @@ public class IronSourceAdsManager : MonoBehaviour
             Debug.Log("I got RewardedVideoAvailabilityChangedEvent, value = " + canShowAd);
         }
 
-        // Only an available video feeds the BigQuery processing. Unavailability logs the same
+        // Availability is logged; RAd is counted when a video opens. Unavailability logs the same
         // "ads_request_failed" status as a show attempt with no video ready.
         if (canShowAd)
         {
@@ -329,7 +327,6 @@ public class IronSourceAdsManager : MonoBehaviour
             paramData["from"] = "IronSource";
             paramData["status"] = "ads_request_success";
             AdsService.Instance.LogEvent(eventRewardedVideo, paramData);
-            Evvezo.Utils.Singleton<UserPropertiesHelper>.Instance.ProcessDataBigQuery(TypeProcessBQ.ShowVideoRewardAds);
         }
         else
         {

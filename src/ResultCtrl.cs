@@ -86,7 +86,6 @@ public class ResultCtrl : MonoBehaviour
     /// </summary>
     private void OnEnable()
     {
-        UserPropertiesHelper.instance.ProcessDataBigQuery(TypeProcessBQ.ShowResultSingle, string.Empty, 0);
         AdsService.callbackRewardedVideo += OnWatchVideoFinish;
         AdsService.requestMessageUIAction += OnCloseVideoReward;
         // The countdown length in seconds. It must not be zero, because CountDownSecond divides by
@@ -146,6 +145,7 @@ public class ResultCtrl : MonoBehaviour
         // Marks the result as showing, so OnApplicationPause does not open the pause window over
         // it.
         _delayShowFail = true;
+        UserPropertiesHelper.instance.ProcessDataBigQuery(TypeProcessBQ.ShowResultSingle, string.Empty, 0);
         window.gameObject.SetActive(true);
         endLessTitle.gameObject.SetActive(false);
         StartCoroutine(MMFade.FadeCanvasGroup(window, 1, 1f));
@@ -453,11 +453,11 @@ public class ResultCtrl : MonoBehaviour
     public void StartGame()
     {
         CloseUI(false);
-        // Only a normal-speed run clears the score, and only when this is not a continue. Endless
-        // and continued runs keep their score.
+        // Only a normal-speed run clears the score, and only when this is not a continue or a
+        // resume. Endless, continued and resumed runs keep their score.
         if (RoadManager.Instance.pitchRate == 1f)
         {
-            if (!_isContinuing)
+            if (!_isContinuing && !_isPause)
             {
                 ScoreText.text = "0";
                 MainGameManager.instance.mainGameConfigs.TotalScoreGame = 0;

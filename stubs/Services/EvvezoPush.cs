@@ -33,11 +33,13 @@ namespace Evvezo.Push
         public void RegisterNotification(AmaNotificationData data)
         {
             Scheduled[data.id] = data;
+            Debug.Log("Push: schedule " + data.id + " in " + data.delay + " s: " + data.title);
         }
 
         public void CancelNotification(int id)
         {
             Scheduled.Remove(id);
+            Debug.Log("Push: cancel " + id);
         }
     }
 

@@ -29,10 +29,12 @@ public class LocalNotification
     public static void SendNotification(int id, long delay, string title, string message, Color32 bgColor, bool sound = true, bool vibrate = true, bool lights = true, string bigIcon = "", NotificationExecuteMode executeMode = NotificationExecuteMode.Inexact)
     {
         Scheduled[id] = new Notification { id = id, delay = delay, title = title, message = message };
+        Debug.Log("LocalNotification: schedule " + id + " in " + delay + " s: " + title + " / " + message);
     }
 
     public static void CancelNotification(int id)
     {
         Scheduled.Remove(id);
+        Debug.Log("LocalNotification: cancel " + id);
     }
 }

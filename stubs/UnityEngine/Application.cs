@@ -58,10 +58,30 @@ namespace UnityEngine
             Engine.QuitRequested = true;
         }
 
-        // No advertising id on this platform: the callback never runs (as on platforms without one)
+        // The device answers on the main thread a while after the request (5 s of game time, after a
+        // setting download started with it has arrived), with the device's id as the advertising id
         public static bool RequestAdvertisingIdentifierAsync(AdvertisingIdentifierCallback delegateMethod)
         {
-            return false;
+            float waited = 0f;
+            Action<float> onTick = null;
+            Action onReset = null;
+            onTick = deltaTime =>
+            {
+                waited += deltaTime;
+                if (waited >= 5f)
+                {
+                    onReset();
+                    delegateMethod(SystemInfo.deviceUniqueIdentifier, true, null);
+                }
+            };
+            onReset = () =>
+            {
+                Engine.Ticked -= onTick;
+                Engine.Resetting -= onReset;
+            };
+            Engine.Ticked += onTick;
+            Engine.Resetting += onReset;
+            return true;
         }
     }
 }

@@ -33,6 +33,14 @@ namespace UnityEngine
 
         public static void Boot(string dataDir)
         {
+            // The previous player quits first: OnDisable/OnDestroy let scripts drop their static subscriptions
+            foreach (GameObject go in objects.ToArray())
+            {
+                if (!go.isAsset && go.transform.parent == null)
+                {
+                    DestroyGameObject(go);
+                }
+            }
             DataPath = dataDir;
             if (!string.IsNullOrEmpty(dataDir))
             {

@@ -67,21 +67,25 @@ namespace UnityEngine
             return new AsyncOperation();
         }
 
-        // A file of that name with any extension (Unity paths have none)
+        // A file of that name with any extension (Unity paths have none); a Resources folder in the
+        // data folder comes first, so a run can point settings elsewhere without a new build
         static string FindFile(string path)
         {
-            string full = Path.Combine(AppContext.BaseDirectory, "Resources", path);
-            string dir = Path.GetDirectoryName(full);
-            string name = Path.GetFileName(full);
-            if (!Directory.Exists(dir))
+            foreach (string root in new[] { Engine.DataPath ?? "", AppContext.BaseDirectory })
             {
-                return null;
-            }
-            foreach (string file in Directory.GetFiles(dir))
-            {
-                if (Path.GetFileNameWithoutExtension(file) == name && Path.GetExtension(file) != ".meta")
+                string full = Path.Combine(root, "Resources", path);
+                string dir = Path.GetDirectoryName(full);
+                string name = Path.GetFileName(full);
+                if (!Directory.Exists(dir))
                 {
-                    return file;
+                    continue;
+                }
+                foreach (string file in Directory.GetFiles(dir))
+                {
+                    if (Path.GetFileNameWithoutExtension(file) == name && Path.GetExtension(file) != ".meta")
+                    {
+                        return file;
+                    }
                 }
             }
             return null;

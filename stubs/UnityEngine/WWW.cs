@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine (UnityEngine.WWW): a real HTTP request (HttpClient, on a background
 // thread) or a file:// read. isDone turns true when it has finished; error is set on failure, on a
-// non-2xx status, or when Engine.InternetReachable is false (for http).
+// non-2xx status, or when Engine.InternetReachable is false (for http). From the frame after the
+// request on, asking isDone waits for the answer: a request takes one frame whatever the machine's speed.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -15,6 +16,8 @@ namespace UnityEngine
         static readonly HttpClient client = new HttpClient();
 
         private volatile bool m_Done;
+        private Thread m_Thread;
+        private int m_Frame = Engine.FrameCount;
         private string m_Error;
         private byte[] m_Bytes = new byte[0];
 
@@ -36,18 +39,26 @@ namespace UnityEngine
                 m_Done = true;
                 return;
             }
-            Thread thread = new Thread(() => Fetch(isFile, postData, headers));
-            thread.IsBackground = true;
-            thread.Start();
+            m_Thread = new Thread(() => Fetch(isFile, postData, headers));
+            m_Thread.IsBackground = true;
+            m_Thread.Start();
         }
 
         public string url { get; private set; }
-        public bool isDone { get { return m_Done; } }
+        public bool isDone { get { Wait(); return m_Done; } }
         public string error { get { return m_Done ? m_Error : null; } }
         public byte[] bytes { get { return m_Done ? m_Bytes : new byte[0]; } }
         public string text { get { return Encoding.UTF8.GetString(bytes); } }
 
-        public override bool keepWaiting { get { return !m_Done; } }
+        public override bool keepWaiting { get { return !isDone; } }
+
+        void Wait()
+        {
+            if (!m_Done && Engine.FrameCount > m_Frame)
+            {
+                m_Thread.Join();
+            }
+        }
 
         // A texture sized from the PNG header (8x8 for other data); null when nothing was downloaded
         public Texture2D texture

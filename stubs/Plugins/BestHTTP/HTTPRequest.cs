@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
+using System.Threading;
 using System.Threading.Tasks;
 using UnityEngine;
 
@@ -35,6 +36,19 @@ namespace BestHTTP
         readonly OnRequestFinishedDelegate callback;
         readonly List<KeyValuePair<string, string>> headers = new List<KeyValuePair<string, string>>();
         static readonly TimeSpan timeout = TimeSpan.FromSeconds(60);   // BestHTTP's default Timeout
+        static int inFlight;
+
+        static HTTPRequest()
+        {
+            // While a request is out, frames keep pace with real time (as on a device), so it can answer
+            Engine.Ticked += deltaTime =>
+            {
+                if (Volatile.Read(ref inFlight) > 0)
+                {
+                    Thread.Sleep((int)(deltaTime * 1000));
+                }
+            };
+        }
 
         public HTTPRequest(Uri uri, HTTPMethods methodType, OnRequestFinishedDelegate callback)
         {
@@ -63,7 +77,8 @@ namespace BestHTTP
                 Finish(HTTPRequestStates.Error, null, new Exception("No internet connection"));
                 return this;
             }
-            Task.Run(Run);
+            Interlocked.Increment(ref inFlight);
+            Task.Run(Run).ContinueWith(t => Interlocked.Decrement(ref inFlight));
             return this;
         }
 
