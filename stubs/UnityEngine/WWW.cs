@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine (UnityEngine.WWW): a real HTTP request (HttpClient, on a background
 // thread) or a file:// read. isDone turns true when it has finished; error is set on failure, on a
 // non-2xx status, or when Engine.InternetReachable is false (for http). From the frame after the
-// request on, asking isDone waits for the answer: a request takes one frame whatever the machine's speed.
+// request on, asking isDone waits for the answer: a request takes exactly one frame whatever the machine's speed.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -45,9 +45,9 @@ namespace UnityEngine
         }
 
         public string url { get; private set; }
-        public bool isDone { get { Wait(); return m_Done; } }
-        public string error { get { return m_Done ? m_Error : null; } }
-        public byte[] bytes { get { return m_Done ? m_Bytes : new byte[0]; } }
+        public bool isDone { get { Wait(); return m_Done && Engine.FrameCount > m_Frame; } }
+        public string error { get { return isDone ? m_Error : null; } }
+        public byte[] bytes { get { return isDone ? m_Bytes : new byte[0]; } }
         public string text { get { return Encoding.UTF8.GetString(bytes); } }
 
         public override bool keepWaiting { get { return !isDone; } }

@@ -49,7 +49,7 @@ namespace Game.Tests
         {
             Play.Start(Player("loop", 2));
             Play.Do("wait 6");
-            var log = Log("call ImageCross onClick", "call ImageCross onClick");
+            var log = Log(() => Play.Do("call ImageCross onClick", "call ImageCross onClick"));
             Assert.Equal(2, log.Split("OpenURL: https://store.example/apps/com.example.game1").Length - 1);
             Assert.Single(Reports("addInteraction"), r => (int)r["body"]["interact"]["type"] == 1);
         }
@@ -88,8 +88,9 @@ namespace Game.Tests
             var dir = Player("loop", 2);
             Play.Start(dir);
             Play.Do("wait 6");
-            Runner.Start(dir);
-            Assert.Contains("Use Cache Image CR", Log("wait 8"));
+            // The cached image may be taken within the start's first frame
+            Assert.Contains("Use Cache Image CR", Log(() => Play.Start(dir)));
+            Play.Do("wait 6");
             Assert.NotNull(Runner.Find("PanelCR"));
         }
 
@@ -156,14 +157,14 @@ namespace Game.Tests
         }
 
         // What the game logs while the commands run.
-        static string Log(params string[] commands)
+        static string Log(Action run)
         {
             var saved = Console.Out;
             var log = new StringWriter();
             Console.SetOut(log);
             try
             {
-                Play.Do(commands);
+                run();
             }
             finally
             {
