@@ -46,23 +46,6 @@ namespace Game.Tests
             return Play.Do("wait 1.2", "show");
         }
 
-        /// <summary>What the game logs while the play runs.</summary>
-        static string Printed(Action play)
-        {
-            var output = new StringWriter();
-            var console = Console.Out;
-            Console.SetOut(output);
-            try
-            {
-                play();
-            }
-            finally
-            {
-                Console.SetOut(console);
-            }
-            return output.ToString();
-        }
-
         static void OpenShop()
         {
             Play.Start();
@@ -159,8 +142,8 @@ namespace Game.Tests
         public void InterstitialAfterEveryThirdLossOnceMoreThanOneGamePlayed()
         {
             Play.Start();
-            Assert.DoesNotContain(Shown, Printed(() => { PlaySong(0); DieAndRestart(3); }));
-            Assert.Contains(Shown, Printed(() => Play.Do("wait 3")));
+            Assert.DoesNotContain(Shown, Play.Log(() => { PlaySong(0); DieAndRestart(3); }));
+            Assert.Contains(Shown, Play.Log(() => Play.Do("wait 3")));
         }
 
         [Fact]
@@ -170,7 +153,7 @@ namespace Game.Tests
             Play.Start(data);
             PlayerDataService.Instance.SetPremiumVersion();
             Play.Start(data);
-            Assert.DoesNotContain(Shown, Printed(() => { PlaySong(0); DieAndRestart(4); }));
+            Assert.DoesNotContain(Shown, Play.Log(() => { PlaySong(0); DieAndRestart(4); }));
         }
     }
 }

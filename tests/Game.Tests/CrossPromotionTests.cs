@@ -49,7 +49,7 @@ namespace Game.Tests
         {
             Play.Start(Player("loop", 2));
             Play.Do("wait 6");
-            var log = Log(() => Play.Do("call ImageCross onClick", "call ImageCross onClick"));
+            var log = Play.Log(() => Play.Do("call ImageCross onClick", "call ImageCross onClick"));
             Assert.Equal(2, log.Split("OpenURL: https://store.example/apps/com.example.game1").Length - 1);
             Assert.Single(Reports("addInteraction"), r => (int)r["body"]["interact"]["type"] == 1);
         }
@@ -89,7 +89,7 @@ namespace Game.Tests
             Play.Start(dir);
             Play.Do("wait 6");
             // The cached image may be taken within the start's first frame
-            Assert.Contains("Use Cache Image CR", Log(() => Play.Start(dir)));
+            Assert.Contains("Use Cache Image CR", Play.Log(() => Play.Start(dir)));
             Play.Do("wait 6");
             Assert.NotNull(Runner.Find("PanelCR"));
         }
@@ -134,12 +134,7 @@ namespace Game.Tests
         // A new data folder whose gameconfig carries crossSettingLink at the server's setting.
         string Player(string type, int items)
         {
-            var dir = Play.NewData();
-            var config = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "gameconfig.json")));
-            config["crossSettingLink"] = server.Url + "cross/setting?type=" + type + "&items=" + items;
-            Directory.CreateDirectory(Path.Combine(dir, "Resources"));
-            File.WriteAllText(Path.Combine(dir, "Resources", "gameconfig.json"), config.ToJsonString());
-            return dir;
+            return Play.NewData(("crossSettingLink", server.Url + "cross/setting?type=" + type + "&items=" + items));
         }
 
         // The reports the server got; the game's last posts are given a moment to arrive.
@@ -154,23 +149,6 @@ namespace Game.Tests
         {
             return Reports("addInteraction").Where(r => (int)r["body"]["interact"]["type"] == 0)
                 .Select(r => (string)r["body"]["to"]["bundleID"]).ToArray();
-        }
-
-        // What the game logs while the commands run.
-        static string Log(Action run)
-        {
-            var saved = Console.Out;
-            var log = new StringWriter();
-            Console.SetOut(log);
-            try
-            {
-                run();
-            }
-            finally
-            {
-                Console.SetOut(saved);
-            }
-            return log.ToString();
         }
     }
 }

@@ -1,8 +1,4 @@
 using System;
-using System.IO;
-using System.Net;
-using System.Net.Sockets;
-using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -49,20 +45,10 @@ namespace Game.Tests
         [Fact]
         public void UnreachableServerLogsWarningAndKeepsLoading()
         {
-            Play.Start(Player("http://127.0.0.1:" + FreePort() + "/"));
-            var saved = Console.Out;
-            var log = new StringWriter();
-            Console.SetOut(log);
-            string screen;
-            try
-            {
-                screen = Play.Do("call songItem_0 OnClickLeaderBoard", "call LeaderBoard OnLogin", "wait 2", "show");
-            }
-            finally
-            {
-                Console.SetOut(saved);
-            }
-            Assert.Contains("Warning: Request Finished with Error!", log.ToString());
+            Play.Start(Player("http://127.0.0.1:" + TestServer.FreePort() + "/"));
+            string screen = null;
+            var log = Play.Log(() => screen = Play.Do("call songItem_0 OnClickLeaderBoard", "call LeaderBoard OnLogin", "wait 2", "show"));
+            Assert.Contains("Warning: Request Finished with Error!", log);
             Assert.Contains("titleTMP: First Steps\nlbLoading: Loading...", screen);
         }
 
@@ -71,27 +57,11 @@ namespace Game.Tests
             return Play.Do("call songItem_0 OnClicked", "wait 4", "call ResultCtrl StartGame", "wait 20", "show");
         }
 
-        // A new data folder whose Resources/gameconfig.json is the shipped one with the leaderboard
-        // addresses at url.
+        // A new data folder with the leaderboard addresses at url.
         static string Player(string url)
         {
-            var dir = Play.NewData();
-            var config = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "gameconfig.json")));
-            config["LoginLeaderBoardUrl"] = url + "login";
-            config["UpdateUserDataUrl"] = url + "updateUserData";
-            config["GetEachSongRankingUrl"] = url + "getEachSongRanking";
-            Directory.CreateDirectory(Path.Combine(dir, "Resources"));
-            File.WriteAllText(Path.Combine(dir, "Resources", "gameconfig.json"), config.ToJsonString());
-            return dir;
-        }
-
-        static int FreePort()
-        {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return port;
+            return Play.NewData(("LoginLeaderBoardUrl", url + "login"), ("UpdateUserDataUrl", url + "updateUserData"),
+                ("GetEachSongRankingUrl", url + "getEachSongRanking"));
         }
     }
 }

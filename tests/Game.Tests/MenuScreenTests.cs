@@ -20,23 +20,6 @@ namespace Game.Tests
             SettingSceneCtrl.languageObsever = new ObseverSubject();
         }
 
-        /// <summary>What the commands log (Debug.Log prints to standard output).</summary>
-        static string Logged(params string[] commands)
-        {
-            var saved = Console.Out;
-            var log = new StringWriter();
-            Console.SetOut(log);
-            try
-            {
-                Play.Do(commands);
-            }
-            finally
-            {
-                Console.SetOut(saved);
-            }
-            return log.ToString();
-        }
-
         static void StartSongs(int count)
         {
             for (int i = 0; i < count; i++)
@@ -53,7 +36,7 @@ namespace Game.Tests
             Play.Do("call MusicToggle OnChangeStatus");
             Assert.Equal(0f, SoundPalette.Instance.volumeMultiplier + SoundPalette.Instance.volumeSoundEffect);
             Assert.Equal(0, PlayerPrefs.GetInt("OPTION_MUSIC", 1) + PlayerPrefs.GetInt("OPTION_SOUND", 1));
-            Assert.Contains("OpenURL: http://studio.example", Logged("call SettingScene(Clone) OnRateClicked"));
+            Assert.Contains("OpenURL: http://studio.example", Play.Log(() => Play.Do("call SettingScene(Clone) OnRateClicked")));
             Assert.Contains("lbSetting: Settings", Play.Do("call SettingScene(Clone) OnClose", "show"));
             Assert.Contains("lbToggle: Off", Play.Do("call HUD OnSettingClicked", "show"));
             Play.Do("call MusicToggle OnChangeStatus");
@@ -126,7 +109,7 @@ namespace Game.Tests
             Assert.Equal(0, GameConst.RateLater);
 
             StartSongs(GameConst.RateMaxLate);
-            Assert.Contains("OpenURL: http://studio.example", Logged("call RateUsItem(Clone) OnClickedYes"));
+            Assert.Contains("OpenURL: http://studio.example", Play.Log(() => Play.Do("call RateUsItem(Clone) OnClickedYes")));
             Assert.Equal(1, PlayerPrefs.GetInt("RATEUS"));
         }
 

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Text.Json.Nodes;
 using Host;
 using Xunit;
 
@@ -12,10 +13,21 @@ namespace Game.Tests
     /// </summary>
     public static class Play
     {
-        public static string NewData()
+        /// <summary>
+        /// A fresh data folder; with settings, its Resources/gameconfig.json is the shipped one with
+        /// those settings changed (how a run points the game at the server stand-in).
+        /// </summary>
+        public static string NewData(params (string key, string value)[] settings)
         {
             var dir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dir);
+            Directory.CreateDirectory(Path.Combine(dir, "Resources"));
+            if (settings.Length > 0)
+            {
+                var config = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "gameconfig.json")));
+                foreach (var (key, value) in settings)
+                    config[key] = value;
+                File.WriteAllText(Path.Combine(dir, "Resources", "gameconfig.json"), config.ToJsonString());
+            }
             return dir;
         }
 
@@ -23,6 +35,23 @@ namespace Game.Tests
         {
             Runner.Start(dataDir ?? NewData());
             return Runner.Exec("wait 2");
+        }
+
+        /// <summary>What the game logs while run runs (Debug.Log prints to standard output).</summary>
+        public static string Log(Action run)
+        {
+            var saved = Console.Out;
+            var log = new StringWriter();
+            Console.SetOut(log);
+            try
+            {
+                run();
+            }
+            finally
+            {
+                Console.SetOut(saved);
+            }
+            return log.ToString();
         }
 
         public static string Do(params string[] commands)

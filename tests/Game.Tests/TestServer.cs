@@ -17,11 +17,7 @@ namespace Game.Tests
 
         public TestServer()
         {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            Url = "http://127.0.0.1:" + port + "/";
+            Url = "http://127.0.0.1:" + FreePort() + "/";
             var main = typeof(Server.CrossPromotion).Assembly.EntryPoint;
             var thread = new Thread(() => main.Invoke(null, new object[] { new[] { "--urls", Url } }));
             thread.IsBackground = true;
@@ -38,6 +34,15 @@ namespace Game.Tests
                     Thread.Sleep(50);
                 }
             }
+        }
+
+        public static int FreePort()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
         }
 
         /// <summary>The answer's text to a GET of that path (no leading slash).</summary>
