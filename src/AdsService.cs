@@ -42,14 +42,6 @@ public class AdsService : SingletonMono<AdsService>
     void Awake()
     {
         DontDestroyOnLoad(gameObject);
-        if (ironSourceAdsManager == null)
-        {
-            ironSourceAdsManager = GetComponent<IronSourceAdsManager>();
-            if (ironSourceAdsManager == null)
-            {
-                ironSourceAdsManager = gameObject.AddComponent<IronSourceAdsManager>();
-            }
-        }
         ironSourceAdsManager.Initialize();
         ironSourceAdsManager.LoadInterstitial(true);
     }
@@ -57,7 +49,8 @@ public class AdsService : SingletonMono<AdsService>
     #region Interstitial
     public void ShowInterstitialAds()
     {
-        if (!isCanShowAds)
+        // One interstitial at a time: a request waits until the last one was shown or failed.
+        if (!isCanShowAds || isInterstitialQueued)
         {
             return;
         }
@@ -110,6 +103,10 @@ public class AdsService : SingletonMono<AdsService>
         if (Application.internetReachability == NetworkReachability.NotReachable)
         {
             RaiseNoReward(RewardVideoResult.NO_INTERNET);
+            return;
+        }
+        if (isVideoRewardQueued)
+        {
             return;
         }
         currentReward = type;

@@ -18,7 +18,7 @@ public class CharacterLayerCtrl : MonoBehaviour
     /// <summary>
     /// Avatar of each character, by index; the pack shows those from index 5.
     /// </summary>
-    public Sprite[] avatars = new Sprite[0];
+    public Sprite[] avatars;
 
     private List<CharacterItem> items = new List<CharacterItem>();
     private CharacterItemBuy packItem;
@@ -30,7 +30,6 @@ public class CharacterLayerCtrl : MonoBehaviour
 
     public void OnShow()
     {
-        Instance = this;
         List<ItemInfo> characters = GetCharacters();
 
         foreach (CharacterItem item in items)
@@ -41,22 +40,18 @@ public class CharacterLayerCtrl : MonoBehaviour
         for (int i = 0; i < characters.Count; i++)
         {
             CharacterItem item = Instantiate(itemPrefab, content).GetComponent<CharacterItem>();
-            item.InitContent(i < avatars.Length ? avatars[i] : null, characters[i]);
+            item.InitContent(avatars[i], characters[i]);
             items.Add(item);
         }
 
-        // The pack's price is read from characterUnlock[5].
-        if (packItem == null && characters.Count > 5)
+        if (packItem == null)
         {
             packItem = Instantiate(packPrefab, content).GetComponent<CharacterItemBuy>();
             packItem.InitContent(avatars);
         }
-        if (packItem != null)
-        {
-            packItem.transform.SetSiblingIndex(content.childCount - 1);
-            packItem.ResetBuy();
-            packItem.gameObject.SetActive(!Singleton<PlayerDataService>.Instance.GetPlayerData().isBuyPackage);
-        }
+        packItem.transform.SetSiblingIndex(content.childCount - 1);
+        packItem.ResetBuy();
+        packItem.gameObject.SetActive(!Singleton<PlayerDataService>.Instance.GetPlayerData().isBuyPackage);
 
         CountChecked(characters);
         layerRoot.SetActive(true);

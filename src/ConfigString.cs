@@ -19,7 +19,7 @@ public class ConfigString : GConfigDataTable<ConfigStringItem>
     {
         ConfigStringItem item = FindRecordByIndex<int>("id", id);
         FieldInfo field = typeof(ConfigStringItem).GetField(language);
-        if (item == null || field == null || field.FieldType != typeof(string))
+        if (item == null || field == null)
         {
             return null;
         }

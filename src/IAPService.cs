@@ -16,8 +16,6 @@ public class IAPService : MoreMountains.Tools.PersistentSingleton<IAPService>
     public const string PRODUCT_24H_FREE_LIFE = "com.evvezo.ttd.24h";
     public const string PRODUCT_CHARACTER = "com.evvezo.ttd.character";
 
-    public bool isInitialized;
-
     /// <summary>
     /// Registers every product with the store; onComplete gets whether the store is ready.
     /// </summary>
@@ -27,14 +25,7 @@ public class IAPService : MoreMountains.Tools.PersistentSingleton<IAPService>
         productIds.AddRange(consumable);
         productIds.AddRange(nonConsumable);
         productIds.AddRange(subscription);
-        BillingStore.Initialize(productIds, (bool isReady) =>
-        {
-            isInitialized = isReady;
-            if (onComplete != null)
-            {
-                onComplete(isReady);
-            }
-        });
+        BillingStore.Initialize(productIds, onComplete);
     }
 
     public string GetLocalPriceString(string productId)
@@ -50,10 +41,7 @@ public class IAPService : MoreMountains.Tools.PersistentSingleton<IAPService>
             {
                 GrantProduct(productId);
             }
-            if (onComplete != null)
-            {
-                onComplete(isPaid);
-            }
+            onComplete(isPaid);
         });
     }
 

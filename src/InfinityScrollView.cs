@@ -5,7 +5,7 @@ using UnityEngine.UI;
 /// <summary>
 /// Base of the recycling lists: a fixed pool of item views over a long virtual list, as
 /// InfinityVerticleScroll does, with skip objects (headers, custom rows) between the rows.
-/// Subclasses override Setup to build the pool and place the skip objects.
+/// Each list overrides Setup to build the pool and place the skip objects.
 /// </summary>
 public class InfinityScrollView : MonoBehaviour
 {
@@ -28,7 +28,7 @@ public class InfinityScrollView : MonoBehaviour
     public List<int> list_skip_Index = new List<int>();
     public List<GameObject> list_skip_Object = new List<GameObject>();
 
-    // Size of one skip object; Setup makes it the row size unless isCustomSkipItemSize.
+    // Size of one skip object; a list's Setup makes it the row size unless isCustomSkipItemSize.
     public bool isCustomSkipItemSize;
     public int skipItemSize;
 
@@ -73,54 +73,10 @@ public class InfinityScrollView : MonoBehaviour
     }
 
     /// <summary>
-    /// Sizes the content for every row and skip object, makes the pool for the first
-    /// itemGenerate rows and places the skip objects.
+    /// Sizes the content, makes the pool and places the skip objects: each list does its own.
     /// </summary>
     public virtual void Setup()
     {
-        if (!isCustomSkipItemSize)
-        {
-            skipItemSize = itemSize;
-        }
-        contentHeight = totalNumberItem * itemSize + list_skip_Index.Count * skipItemSize;
-        if (type == Type.Verticle)
-        {
-            content.SetHeight(contentHeight);
-        }
-        else
-        {
-            content.SetWidth(contentHeight);
-        }
-
-        arrayCurrent = new GameObject[totalNumberItem];
-        for (int i = 0; i < itemGenerate && i < totalNumberItem; i++)
-        {
-            if (!isInit)
-            {
-                GameObject obj = Instantiate(prefab);
-                obj.transform.SetParent(content.transform, false);
-                obj.transform.localScale = Vector3.one;
-                listItem.Add(obj);
-            }
-            Reload(listItem[i], i);
-            arrayCurrent[i] = listItem[i];
-        }
-        isInit = true;
-
-        for (int i = 0; i < list_skip_Index.Count && i < list_skip_Object.Count; i++)
-        {
-            if (list_skip_Object[i] != null)
-            {
-                int index = list_skip_Index[i];
-                float pos = index * itemSize + (GetSkipItemCount(index) - 1) * skipItemSize + skipItemSize / 2;
-                list_skip_Object[i].transform.SetParent(content.transform, false);
-                list_skip_Object[i].transform.localPosition = Place(list_skip_Object[i].transform.localPosition, pos);
-            }
-        }
-        if (enableSnap)
-        {
-            SetUpSnap();
-        }
     }
 
     /// <summary>

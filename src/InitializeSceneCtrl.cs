@@ -33,7 +33,7 @@ public class InitializeSceneCtrl : MonoBehaviour
         Singleton<UserPropertiesHelper>.Instance.InitSegmentGame();
 
         mainGameManager.InitIAPService();
-        // AdsService starts its ad network when it wakes; the interstitial interval counts from here.
+        // AdsService starts its ad network when it wakes.
         SingletonMono<AdsService>.Instance.ResetRoutineAds();
         SingletonMono<LocalPushManager>.Instance.Initial();
 

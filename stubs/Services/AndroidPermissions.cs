@@ -21,7 +21,6 @@ public static class AndroidPermissionsManager
     public enum Answer
     {
         Grant,
-        Deny,
         DenyAndDontAskAgain
     }
 

@@ -61,11 +61,6 @@ public class FacebookManager : MonoBehaviour
         }
     }
 
-    public static FacebookManager Instance
-    {
-        get { return instance; }
-    }
-
     public void Init()
     {
     }

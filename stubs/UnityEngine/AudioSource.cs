@@ -14,7 +14,6 @@ namespace UnityEngine
         [field: SerializeField] public float volume { get; set; } = 1f;
         [field: SerializeField] public float pitch { get; set; } = 1f;
         [field: SerializeField] public bool loop { get; set; }
-        [field: SerializeField] public bool mute { get; set; }
         [field: SerializeField] public bool playOnAwake { get; set; } = true;
 
         private bool m_Playing;
@@ -57,15 +56,6 @@ namespace UnityEngine
         public void Pause()
         {
             m_Paused = true;
-        }
-
-        public void UnPause()
-        {
-            m_Paused = false;
-        }
-
-        public void PlayOneShot(AudioClip clip, float volumeScale = 1f)
-        {
         }
 
         static void Tick(float deltaTime)

@@ -47,11 +47,6 @@ namespace UnityEngine
         {
             return m_GameObject.GetComponent<T>();
         }
-
-        public Component GetComponent(Type type)
-        {
-            return m_GameObject.GetComponent(type);
-        }
     }
 
     public class Behaviour : Component
@@ -87,10 +82,6 @@ namespace UnityEngine
         internal bool live;      // OnEnable has run (and OnDisable not since)
         internal bool started;   // Start has run
         Messages m_Messages;
-
-        public MonoBehaviour()
-        {
-        }
 
         internal Messages messages
         {
@@ -217,17 +208,6 @@ namespace UnityEngine
             foreach (Coroutine c in Coroutines.all)
             {
                 if (c.owner == this && c.methodName == methodName)
-                {
-                    c.done = true;
-                }
-            }
-        }
-
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (Coroutine c in Coroutines.all)
-            {
-                if (c.owner == this && c.routine == routine)
                 {
                     c.done = true;
                 }

@@ -96,17 +96,6 @@ namespace UnityEngine
             return list.ToArray();
         }
 
-        public T[] GetComponents<T>()
-        {
-            Component[] found = GetComponents(typeof(T));
-            T[] result = new T[found.Length];
-            for (int i = 0; i < found.Length; i++)
-            {
-                result[i] = (T)(object)found[i];
-            }
-            return result;
-        }
-
         public T AddComponent<T>() where T : Component
         {
             return (T)AddComponent(typeof(T));

@@ -34,11 +34,6 @@ namespace UnityEngine
             return m_Positions[index];
         }
 
-        public void SetPosition(int index, Vector3 position)
-        {
-            m_Positions[index] = position;
-        }
-
         // Copies min(positionCount, positions.Length) points; returns how many
         public int GetPositions(Vector3[] positions)
         {

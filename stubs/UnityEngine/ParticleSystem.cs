@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine.ParticleSystem): no particles; keeps play state and start colour.
+// Stand-in for the Unity engine (UnityEngine.ParticleSystem): no particles; keeps the start colour.
 using System;
 
 namespace UnityEngine
@@ -6,21 +6,16 @@ namespace UnityEngine
     public class ParticleSystem : Component
     {
         [SerializeField] private MinMaxGradient m_StartColor = new MinMaxGradient(Color.white);
-        private bool m_Playing;
-
-        public bool isPlaying { get { return m_Playing; } }
 
         // Like Unity's module: a handle whose setters write to the particle system
         public MainModule main { get { return new MainModule(this); } }
 
         public void Play()
         {
-            m_Playing = true;
         }
 
         public void Stop()
         {
-            m_Playing = false;
         }
 
         public void Clear(bool withChildren = true)
@@ -60,10 +55,6 @@ namespace UnityEngine
                 m_ColorMin = min;
                 m_ColorMax = max;
             }
-
-            public Color color { get { return m_ColorMax; } set { m_ColorMin = value; m_ColorMax = value; } }
-            public Color colorMin { get { return m_ColorMin; } set { m_ColorMin = value; } }
-            public Color colorMax { get { return m_ColorMax; } set { m_ColorMax = value; } }
 
             public static implicit operator MinMaxGradient(Color color)
             {

@@ -107,12 +107,6 @@ namespace UnityEngine
             return Data.ints.ContainsKey(key) || Data.floats.ContainsKey(key) || Data.strings.ContainsKey(key);
         }
 
-        public static void DeleteKey(string key)
-        {
-            Remove(key);
-            Write();
-        }
-
         public static void DeleteAll()
         {
             store = new Store();

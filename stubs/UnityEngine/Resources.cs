@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine.Resources): loads from the Resources folder next to the
 // program (AppContext.BaseDirectory). Text and data files become TextAssets; for art, audio and
-// materials a blank object named after the file is returned. Prefabs come only from Register.
+// materials a blank object named after the file is returned.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -9,7 +9,6 @@ namespace UnityEngine
 {
     public static class Resources
     {
-        static readonly Dictionary<string, Object> registered = new Dictionary<string, Object>();
         static readonly Dictionary<string, Object> loaded = new Dictionary<string, Object>();
 
         static readonly string[] imageExtensions = { ".png", ".jpg", ".jpeg", ".psd", ".tga" };
@@ -18,12 +17,6 @@ namespace UnityEngine
         static Resources()
         {
             Engine.Resetting += () => loaded.Clear();
-        }
-
-        // Stand-in only (not Unity API): the host registers asset objects (e.g. the "GameKey" prefab)
-        public static void Register(string path, Object asset)
-        {
-            registered[path] = asset;
         }
 
         public static Object Load(string path)
@@ -39,10 +32,6 @@ namespace UnityEngine
         public static Object Load(string path, Type systemTypeInstance)
         {
             Object asset;
-            if (registered.TryGetValue(path, out asset) && asset != null && systemTypeInstance.IsInstanceOfType(asset))
-            {
-                return asset;
-            }
             string file = FindFile(path);
             if (file == null)
             {

@@ -22,8 +22,6 @@ namespace UnityEngine
             m_Bytes = bytes;
         }
 
-        public byte[] bytes { get { return m_Bytes; } }
-
         // UTF-8, without a leading byte order mark
         public string text
         {

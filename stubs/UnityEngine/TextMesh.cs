@@ -6,6 +6,5 @@ namespace UnityEngine
     public class TextMesh : Component
     {
         [field: SerializeField] public string text { get; set; } = "";
-        [field: SerializeField] public Color color { get; set; } = Color.white;
     }
 }

@@ -45,11 +45,6 @@ namespace UnityEngine
             get { return (float)((inFixed ? fixedNow : now) - levelLoad); }
         }
 
-        public static int frameCount
-        {
-            get { return Engine.FrameCount; }
-        }
-
         internal static void Reset()
         {
             now = 0;

@@ -8,10 +8,6 @@ namespace Evvezo.CrossPromotion
         public int type;
         public CBInteractDetail detail;
 
-        public CBInteract()
-        {
-        }
-
         public CBInteract(int type, CBInteractDetail detail)
         {
             this.type = type;

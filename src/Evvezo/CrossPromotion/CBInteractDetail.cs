@@ -7,10 +7,6 @@ namespace Evvezo.CrossPromotion
     {
         public string creativeType;
 
-        public CBInteractDetail()
-        {
-        }
-
         public CBInteractDetail(string creativeType)
         {
             this.creativeType = creativeType;

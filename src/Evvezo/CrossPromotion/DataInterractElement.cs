@@ -8,10 +8,6 @@ namespace Evvezo.CrossPromotion
         public string bundleID;
         public DataInterractElementInfo info;
 
-        public DataInterractElement()
-        {
-        }
-
         public DataInterractElement(string bundleID, DataInterractElementInfo info)
         {
             this.bundleID = bundleID;

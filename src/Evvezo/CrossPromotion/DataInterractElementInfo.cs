@@ -7,10 +7,6 @@ namespace Evvezo.CrossPromotion
         public string appName;
         public string storeLink;
 
-        public DataInterractElementInfo()
-        {
-        }
-
         public DataInterractElementInfo(string OS, string version, string appName, string storeLink)
         {
             this.OS = OS;

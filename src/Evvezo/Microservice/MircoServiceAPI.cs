@@ -31,10 +31,7 @@ namespace Evvezo.Microservice
                 Debug.LogError("EMPTY RESPONSE " + typeof(T).Name);
                 return;
             }
-            if (callback != null)
-            {
-                callback(result, json);
-            }
+            callback(result, json);
         }
     }
 }

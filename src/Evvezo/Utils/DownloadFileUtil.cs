@@ -24,14 +24,8 @@ namespace Evvezo.Utils
             Dictionary<string, string> headers = new Dictionary<string, string>();
             headers["Content-Type"] = "application/json";
             WWW www = new WWW(url, Encoding.UTF8.GetBytes(json), headers);
-            while (!www.isDone)
-            {
-                yield return null;
-            }
-            if (callback != null)
-            {
-                callback(www);
-            }
+            yield return www;
+            callback(www);
         }
     }
 }

@@ -21,27 +21,15 @@ namespace Evvezo.Utils
         private IEnumerator DownloadRoutine(string url, Action<WWW> callback, int retries, float delay)
         {
             WWW www = new WWW(url);
-            while (!www.isDone)
-            {
-                yield return null;
-            }
+            yield return www;
             while (!string.IsNullOrEmpty(www.error) && retries > 0)
             {
                 retries--;
-                if (delay > 0f)
-                {
-                    yield return new WaitForSeconds(delay);
-                }
+                yield return new WaitForSeconds(delay);
                 www = new WWW(url);
-                while (!www.isDone)
-                {
-                    yield return null;
-                }
+                yield return www;
             }
-            if (callback != null)
-            {
-                callback(www);
-            }
+            callback(www);
         }
 
         /// <summary>

@@ -16,7 +16,6 @@ namespace BestHTTP
 
     public enum HTTPRequestStates
     {
-        Initial,
         Processing,
         Finished,
         Error,

@@ -57,12 +57,6 @@ namespace Spine
             return entry;
         }
 
-        // The entry playing on a track (its ToString is the animation name), or null.
-        public TrackEntry GetCurrent(int trackIndex)
-        {
-            return trackIndex < tracks.Count ? tracks[trackIndex] : null;
-        }
-
         public bool Apply(Skeleton skeleton)
         {
             return true;

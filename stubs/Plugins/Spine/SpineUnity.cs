@@ -18,7 +18,6 @@ namespace Spine.Unity
 
     public class SkeletonRenderer : MonoBehaviour
     {
-        public SkeletonDataAsset skeletonDataAsset;
         public string initialSkinName;
         // Made per component (also on prefab assets, which get no Awake); Awake rebuilds it from initialSkinName as Spine does.
         public Skeleton skeleton = new Skeleton();

@@ -6,7 +6,6 @@ namespace UnityEngine.UI
     public abstract class Graphic : MonoBehaviour
     {
         [SerializeField] private Color m_Color = Color.white;
-        [field: SerializeField] public bool raycastTarget { get; set; } = true;
 
         public virtual Color color
         {

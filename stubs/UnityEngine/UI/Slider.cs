@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine.UI.Slider): value in [minValue, maxValue]; a change calls onValueChanged.
+// Stand-in for the Unity engine (UnityEngine.UI.Slider): holds onValueChanged.
 using System;
 using UnityEngine.Events;
 
@@ -12,24 +12,6 @@ namespace UnityEngine.UI
         }
 
         private SliderEvent m_OnValueChanged = new SliderEvent();
-        [SerializeField] private float m_Value;
-
-        [field: SerializeField] public float minValue { get; set; } = 0f;
-        [field: SerializeField] public float maxValue { get; set; } = 1f;
-
-        public float value
-        {
-            get { return m_Value; }
-            set
-            {
-                float v = Mathf.Clamp(value, minValue, maxValue);
-                if (v != m_Value)
-                {
-                    m_Value = v;
-                    m_OnValueChanged.Invoke(v);
-                }
-            }
-        }
 
         public SliderEvent onValueChanged
         {

@@ -6,16 +6,13 @@ namespace UnityEngine.Video
 {
     public enum VideoSource
     {
-        VideoClip = 0,
         Url = 1
     }
 
     public enum VideoAudioOutputMode
     {
-        None = 0,
         AudioSource = 1,
-        Direct = 2,
-        APIOnly = 3
+        Direct = 2
     }
 
     public class VideoPlayer : Behaviour
