@@ -1,6 +1,4 @@
 // Stand-in player code: what the Unity scene "GamePlay" and its prefabs would hold, built in code.
-using System;
-using System.Reflection;
 using Spine.Unity;
 using TouchScript.Gestures;
 using UnityEngine;
@@ -331,17 +329,8 @@ namespace Host
             result.btnHome = Button("btnHome", w, "Home");
 
             // The new-song gift layer and the leaderboard open over the result.
-            var gift = Obj("GiftSong", w, false);
-            var giftSong = gift.AddComponent<GiftSongCtrl>();
-            Set(giftSong, "backgrounds", new[] { Asset<Sprite>("giftBg") });
-            var giftTitle = Add<TMPro.TextMeshProUGUI>("titleTMP", gift.transform);
-            giftTitle.text = "New song unlocked!";
-            Set(giftSong, "titleTMP", giftTitle);
-            Button("btnPlay", gift.transform, "Play");
-            Button("btnBack", gift.transform, "Back");
-            FillNulls(giftSong);
-            result.giftSongLayer = giftSong;
-            var board = MenuScene.BuildLeaderBoard(t);    // the menu's layer and row prefab
+            result.giftSongLayer = MenuScene.BuildGiftSong(w);    // the menu's layers
+            var board = MenuScene.BuildLeaderBoard(t);
             Set(board, "btnHome", result.btnHome);
             Set(result, "leaderBoardUICtrl", board);
 
@@ -385,22 +374,6 @@ namespace Host
             button.AddComponent<Button>();
             Label("Text", button.transform, caption);
             return button;
-        }
-
-        // ---------------------------------------------------------------- helpers
-
-        /// <summary>Sets a serialized field the inspector would, private ones included.</summary>
-        static void Set(object target, string field, object value)
-        {
-            target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
-        }
-
-        /// <summary>A blank asset (sprite, material, data asset).</summary>
-        static T Asset<T>(string name) where T : UnityEngine.Object
-        {
-            var asset = (T)Activator.CreateInstance(typeof(T), true);
-            asset.name = name;
-            return asset;
         }
     }
 }

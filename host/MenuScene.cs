@@ -1,7 +1,6 @@
 // Stand-in player code: the menu scene ("SceneManager") as the Unity scene would hold it.
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 using Evvezo.CrossPromotion;
 using TMPro;
 using UnityEngine;
@@ -66,8 +65,7 @@ namespace Host
 
         static GameObject BuildInitializeScene()
         {
-            var prefab = Engine.Prefab("InitializeScene");
-            prefab.AddComponent<RectTransform>();
+            var prefab = UiPrefab("InitializeScene");
             prefab.AddComponent<InitializeSceneCtrl>();
             Label("lbLoading", prefab.transform, "Loading...");
             return prefab;
@@ -75,8 +73,7 @@ namespace Host
 
         static GameObject BuildSelectSongScene()
         {
-            var prefab = Engine.Prefab("SelectSongScene");
-            prefab.AddComponent<RectTransform>();
+            var prefab = UiPrefab("SelectSongScene");
             var ctrl = prefab.AddComponent<SelectSongSceneCtrl>();
             ctrl.lbSongObtain = Label("lbSongObtain", prefab.transform);
             ctrl.scroll = Add<ScrollRect>("Scroll", prefab.transform);
@@ -84,8 +81,7 @@ namespace Host
             ctrl.scroll.content = ctrl.contentParent;
             ctrl.outLine = Obj("OutLine", prefab.transform).AddComponent<RectTransform>();
             ctrl.SongItem = BuildSongItem();
-            ctrl.EmptyItem = Engine.Prefab("EmptyItem");
-            ctrl.EmptyItem.AddComponent<RectTransform>();
+            ctrl.EmptyItem = UiPrefab("EmptyItem");
             ctrl.RateUsItem = BuildRateUsItem();
             // songScrollView stays empty: the list is built by hand (SetUpListSongs).
             Button("btnCharacter", prefab.transform, "Characters");
@@ -94,8 +90,7 @@ namespace Host
 
         static GameObject BuildSongItem()
         {
-            var prefab = Engine.Prefab("SongItem");
-            prefab.AddComponent<RectTransform>();
+            var prefab = UiPrefab("SongItem");
             var item = prefab.AddComponent<SongItemCtrl>();
             item.itemBg = prefab.AddComponent<Image>();
             Set(item, "leaderboardSprite", Add<Image>("btnLeaderBoard", prefab.transform));
@@ -125,8 +120,7 @@ namespace Host
 
         static GameObject BuildRateUsItem()
         {
-            var prefab = Engine.Prefab("RateUsItem");
-            prefab.AddComponent<RectTransform>();
+            var prefab = UiPrefab("RateUsItem");
             prefab.AddComponent<RateUsCtrl>();
             Label("lbRateUs", prefab.transform, "Enjoying the game? Rate us!");
             Button("btnYes", prefab.transform, "Yes");
@@ -136,8 +130,7 @@ namespace Host
 
         static GameObject BuildSettingScene()
         {
-            var prefab = Engine.Prefab("SettingScene");
-            prefab.AddComponent<RectTransform>();
+            var prefab = UiPrefab("SettingScene");
             var ctrl = prefab.AddComponent<SettingSceneCtrl>();
             Label("lbTitle", prefab.transform, "Settings");
             Label("lbMusic", prefab.transform, "Music");
@@ -177,8 +170,7 @@ namespace Host
 
         static GameObject BuildShopScene()
         {
-            var prefab = Engine.Prefab("ShopScene");
-            prefab.AddComponent<RectTransform>();
+            var prefab = UiPrefab("ShopScene");
             var ctrl = prefab.AddComponent<ShopSceneCtrl>();
             Label("lbTitle", prefab.transform, "Shop");
 
@@ -292,18 +284,13 @@ namespace Host
             // The code writes each label twice (TextMeshPro and legacy Text); the legacy copies sit
             // in a hidden holder so each value shows once.
             var legacy = Obj("LegacyTexts", t, false).transform;
-            Set(ctrl, "titleTMP", Tmp("titleTMP", t));
-            Set(ctrl, "titleText", Label("titleText", legacy));
+            TextTwice(ctrl, "titleTMP", t, "titleText", legacy);
             var board = Obj("PanelLeaderBoard", t, false);
             Set(ctrl, "panelLeaderBoard", board);
-            Set(ctrl, "topTMP", Tmp("topTMP", board.transform));
-            Set(ctrl, "topText", Label("topText", legacy));
-            Set(ctrl, "nameTMP", Tmp("nameTMP", board.transform));
-            Set(ctrl, "nameText", Label("nameText", legacy));
-            Set(ctrl, "scoreTMP", Tmp("scoreTMP", board.transform));
-            Set(ctrl, "scoreText", Label("scoreText", legacy));
-            Set(ctrl, "levelTMP", Tmp("levelTMP", board.transform));
-            Set(ctrl, "levelText", Label("levelText", legacy));
+            TextTwice(ctrl, "topTMP", board.transform, "topText", legacy);
+            TextTwice(ctrl, "nameTMP", board.transform, "nameText", legacy);
+            TextTwice(ctrl, "scoreTMP", board.transform, "scoreText", legacy);
+            TextTwice(ctrl, "levelTMP", board.transform, "levelText", legacy);
             Set(ctrl, "parentItem", Obj("Rows", board.transform).transform);
             var loading = Add<Animator>("Loading", board.transform);
             Label("lbLoading", loading.transform, "Loading...");
@@ -316,14 +303,10 @@ namespace Host
             var row = Engine.Prefab("ItemLeaderBoard");
             var rowCtrl = row.AddComponent<ItemLeaderBoard>();
             var rowLegacy = Obj("LegacyTexts", row.transform, false).transform;
-            Set(rowCtrl, "topTxt", Tmp("topTxt", row.transform));
-            Set(rowCtrl, "topText", Label("topText", rowLegacy));
-            Set(rowCtrl, "nameTxt", Tmp("nameTxt", row.transform));
-            Set(rowCtrl, "nameText", Label("nameText", rowLegacy));
-            Set(rowCtrl, "scoreTxt", Tmp("scoreTxt", row.transform));
-            Set(rowCtrl, "scoreText", Label("scoreText", rowLegacy));
-            Set(rowCtrl, "levelTxt", Tmp("levelTxt", row.transform));
-            Set(rowCtrl, "levelText", Label("levelText", rowLegacy));
+            TextTwice(rowCtrl, "topTxt", row.transform, "topText", rowLegacy);
+            TextTwice(rowCtrl, "nameTxt", row.transform, "nameText", rowLegacy);
+            TextTwice(rowCtrl, "scoreTxt", row.transform, "scoreText", rowLegacy);
+            TextTwice(rowCtrl, "levelTxt", row.transform, "levelText", rowLegacy);
             Set(rowCtrl, "iconTop", Add<Image>("iconTop", row.transform));
             // Ranks 0..2 have their own icon, the rest share the fourth.
             Set(rowCtrl, "listIconTop", Sprites("icon_top_", 4));
@@ -372,7 +355,7 @@ namespace Host
             return ctrl;
         }
 
-        static GiftSongCtrl BuildGiftSong(Transform parent)
+        internal static GiftSongCtrl BuildGiftSong(Transform parent)
         {
             var ctrl = Add<GiftSongCtrl>("GiftSong", parent);
             Set(ctrl, "titleTMP", Tmp("titleTMP", ctrl.transform, "New song unlocked!"));
@@ -499,6 +482,21 @@ namespace Host
             public string crossSettingLink;
         }
 
+        /// <summary>A UI prefab asset (it carries a RectTransform).</summary>
+        static GameObject UiPrefab(string name)
+        {
+            var prefab = Engine.Prefab(name);
+            prefab.AddComponent<RectTransform>();
+            return prefab;
+        }
+
+        /// <summary>A label the code writes twice: the TextMeshPro field shown, the legacy Text field hidden.</summary>
+        static void TextTwice(Component target, string tmpField, Transform parent, string textField, Transform legacy)
+        {
+            Set(target, tmpField, Tmp(tmpField, parent));
+            Set(target, textField, Label(textField, legacy));
+        }
+
         /// <summary>An object with a Button and, when given, a caption child.</summary>
         static Button Button(string name, Transform parent, string caption)
         {
@@ -506,13 +504,6 @@ namespace Host
             if (!string.IsNullOrEmpty(caption))
                 Label("lb" + (name.StartsWith("btn") ? name.Substring(3) : name), button.transform, caption);
             return button;
-        }
-
-        static TextMeshProUGUI Tmp(string name, Transform parent, string text = "")
-        {
-            var label = Add<TextMeshProUGUI>(name, parent);
-            label.text = text;
-            return label;
         }
 
         static Sprite Spr(string name)
@@ -526,21 +517,6 @@ namespace Host
             for (int i = 0; i < count; i++)
                 sprites[i] = Spr(prefix + i);
             return sprites;
-        }
-
-        /// <summary>Sets a serialized field, private ones included, as the inspector does.</summary>
-        static void Set(object target, string field, object value)
-        {
-            for (var type = target.GetType(); type != null; type = type.BaseType)
-            {
-                var info = type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                if (info != null)
-                {
-                    info.SetValue(target, value);
-                    return;
-                }
-            }
-            throw new MissingFieldException(target.GetType().Name, field);
         }
     }
 }

@@ -16,13 +16,9 @@ namespace UnityEngine
     {
         const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
-        sealed class Plan
-        {
-            public FieldInfo[] all;      // engine / plugin types: every instance field
-            public FieldInfo[] serial;   // game types: the fields Unity serializes
-        }
-
-        static readonly Dictionary<Type, Plan> plans = new Dictionary<Type, Plan>();
+        // Per declaring type, the fields a copy takes: every instance field of engine / plugin types,
+        // the fields Unity serializes of game types
+        static readonly Dictionary<Type, FieldInfo[]> plans = new Dictionary<Type, FieldInfo[]>();
 
         internal static GameObject Instantiate(GameObject original, Transform parent, bool worldPositionStays, out Dictionary<object, object> map)
         {
@@ -42,20 +38,18 @@ namespace UnityEngine
                 clone.name = original.name + "(Clone)";
                 Transform t = clone.transform;
                 Transform o = original.transform;
-                if (parent == null)
+                if (parent != null && !worldPositionStays)
                 {
-                    t.localPosition = o.position;
-                    t.localRotation = o.rotation;
-                }
-                else if (worldPositionStays)
-                {
-                    t.localPosition = o.position;
-                    t.localRotation = o.rotation;
-                    t.SetParent(parent, true);
+                    t.SetParentCore(parent);
                 }
                 else
                 {
-                    t.SetParentCore(parent);
+                    t.localPosition = o.position;
+                    t.localRotation = o.rotation;
+                    if (parent != null)
+                    {
+                        t.SetParent(parent, true);
+                    }
                 }
             }
             finally
@@ -119,34 +113,23 @@ namespace UnityEngine
         // The fields declared by one type of the object's class chain
         static void CopyFields(object source, object target, Type declaring, Dictionary<object, object> map)
         {
-            Plan plan = PlanFor(declaring);
-            if (plan.all != null)
+            bool engine = IsEngineType(declaring);
+            foreach (FieldInfo f in PlanFor(declaring, engine))
             {
-                foreach (FieldInfo f in plan.all)
-                {
-                    f.SetValue(target, CopyAll(f.GetValue(source), map));
-                }
-            }
-            else
-            {
-                foreach (FieldInfo f in plan.serial)
-                {
-                    f.SetValue(target, CopySerial(f.GetValue(source), map));
-                }
+                object value = f.GetValue(source);
+                f.SetValue(target, engine ? CopyAll(value, map) : CopySerial(value, map));
             }
         }
 
-        static Plan PlanFor(Type type)
+        static FieldInfo[] PlanFor(Type type, bool engine)
         {
             lock (plans)
             {
-                if (plans.TryGetValue(type, out Plan plan))
+                if (plans.TryGetValue(type, out FieldInfo[] plan))
                 {
                     return plan;
                 }
-                plan = new Plan();
                 List<FieldInfo> list = new List<FieldInfo>();
-                bool engine = IsEngineType(type);
                 foreach (FieldInfo f in type.GetFields(Fields))
                 {
                     if (f.IsLiteral)
@@ -158,14 +141,7 @@ namespace UnityEngine
                         list.Add(f);
                     }
                 }
-                if (engine)
-                {
-                    plan.all = list.ToArray();
-                }
-                else
-                {
-                    plan.serial = list.ToArray();
-                }
+                plan = list.ToArray();
                 plans[type] = plan;
                 return plan;
             }
@@ -349,13 +325,7 @@ namespace UnityEngine
                 map[value] = copy;
                 for (Type b = t; b != null && b != typeof(object); b = b.BaseType)
                 {
-                    foreach (FieldInfo f in b.GetFields(Fields))
-                    {
-                        if (!f.IsLiteral)
-                        {
-                            f.SetValue(copy, CopyAll(f.GetValue(value), map));
-                        }
-                    }
+                    CopyFields(value, copy, b, map);
                 }
                 return copy;
             }
