@@ -2,6 +2,7 @@
 using Spine.Unity;
 using TouchScript.Gestures;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.UI;
 using static Host.SceneKit;
 
@@ -284,7 +285,11 @@ namespace Host
 
             // HUD during the run.
             result.ScoreText = Label("Score", t, "0");
-            result.btnPause = Button("btnPause", t, "Pause");
+            // Pause shows once play starts (CloseUI), not while loading; the back key presses it,
+            // and Resume while paused.
+            result.btnPause = Button("btnPause", t, "Pause", result.PauseGame);
+            result.btnPause.SetActive(false);
+            AddBackKey(result.btnPause.GetComponent<Button>(), 0);
             result.lbSong = Label("SongName", t);
             var endless = Label("EndlessTitle", t, "ENDLESS").gameObject;
             endless.SetActive(false);
@@ -297,7 +302,8 @@ namespace Host
             // Pause window.
             result.pauseWindow = Window("PauseWindow", t);
             Label("PauseTitle", result.pauseWindow.transform, "Paused");
-            Button("btnResume", result.pauseWindow.transform, "Resume");
+            var resume = Button("btnResume", result.pauseWindow.transform, "Resume", result.ResumeGame);
+            AddBackKey(resume.GetComponent<Button>(), 1);
 
             // Result window: title, continue countdown, stats, stars and buttons.
             result.window = Window("ResultWindow", t);
@@ -322,11 +328,11 @@ namespace Host
                 result.activeStars[i].SetActive(false);
             }
             Set(result, "starPointEffect", starPoints);
-            result.btnContinue = Button("btnContinue", w, "Continue");
-            result.btnRestart = Button("btnRestart", w, "Restart");
-            result.btnEndless = Button("btnEndless", w, "Endless");
-            result.btnLeaderBoard = Button("btnLeaderBoard", w, "Leaderboard");
-            result.btnHome = Button("btnHome", w, "Home");
+            result.btnContinue = Button("btnContinue", w, "Continue", result.ContinueGame);
+            result.btnRestart = Button("btnRestart", w, "Restart", result.ResetGame);
+            result.btnEndless = Button("btnEndless", w, "Endless", result.EnterEndlessMode);
+            result.btnLeaderBoard = Button("btnLeaderBoard", w, "Leaderboard", result.OnClickLeaderBoard);
+            result.btnHome = Button("btnHome", w, "Home", result.BackToMainMenu);
 
             // The new-song gift layer and the leaderboard open over the result.
             result.giftSongLayer = MenuScene.BuildGiftSong(w);    // the menu's layers
@@ -352,9 +358,10 @@ namespace Host
             loading.progressBarValuePercent = Label("ProgressPercent", t, "Loading...0%");
             loading.progressBarMessage = Label("ProgressMessage", t);
             loading.progressBarMessage.gameObject.SetActive(false);
+            // Retry has no handler on the controller; it stays unwired.
             loading.btnRetry = Button("btnRetry", t, "Retry");
             loading.btnRetry.SetActive(false);
-            loading.btnHome = Button("btnHome", t, "Home");
+            loading.btnHome = Button("btnHome", t, "Home", loading.OnClickHome);
             loading.btnHome.SetActive(false);
             FillNulls(loading);
             return loading;
@@ -368,10 +375,12 @@ namespace Host
             return window;
         }
 
-        static GameObject Button(string name, Transform parent, string caption)
+        static GameObject Button(string name, Transform parent, string caption, UnityAction click = null)
         {
             var button = Obj(name, parent);
-            button.AddComponent<Button>();
+            var component = button.AddComponent<Button>();
+            if (click != null)
+                component.onClick.AddListener(click);
             Label("Text", button.transform, caption);
             return button;
         }

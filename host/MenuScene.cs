@@ -20,6 +20,19 @@ namespace Host
         const int Characters = 8;
         const int Languages = 10;
 
+        // Back-key priorities follow the drawing order: the screens, then the HUD's layers as they
+        // are stacked; the highest active one takes the key.
+        const int BackScreen = 0;
+        const int BackMessage = 1;
+        const int BackLeaderBoard = 2;
+        const int BackCharacters = 3;
+        const int BackGiftSong = 4;
+        const int BackGiftCharacter = 5;
+        const int BackNotice = 6;
+        const int BackExit = 7;
+        const int BackStatistic = 8;
+        const int BackCrossPromotion = 9;
+
         public static void Build()
         {
             if (UnityEngine.Object.FindObjectOfType(typeof(MainGameManager)) != null)
@@ -84,7 +97,7 @@ namespace Host
             ctrl.EmptyItem = UiPrefab("EmptyItem");
             ctrl.RateUsItem = BuildRateUsItem();
             // songScrollView stays empty: the list is built by hand (SetUpListSongs).
-            Button("btnCharacter", prefab.transform, "Characters");
+            Button("btnCharacter", prefab.transform, "Characters").onClick.AddListener(ctrl.OnShowCharacterLayer);
             return prefab;
         }
 
@@ -121,10 +134,10 @@ namespace Host
         static GameObject BuildRateUsItem()
         {
             var prefab = UiPrefab("RateUsItem");
-            prefab.AddComponent<RateUsCtrl>();
+            var ctrl = prefab.AddComponent<RateUsCtrl>();
             Label("lbRateUs", prefab.transform, "Enjoying the game? Rate us!");
-            Button("btnYes", prefab.transform, "Yes");
-            Button("btnNo", prefab.transform, "Later");
+            Button("btnYes", prefab.transform, "Yes").onClick.AddListener(ctrl.OnClickedYes);
+            Button("btnNo", prefab.transform, "Later").onClick.AddListener(ctrl.OnClickedNo);
             return prefab;
         }
 
@@ -140,8 +153,10 @@ namespace Host
             ctrl.soundToggle.gameObject.SetActive(false);
             Label("lbLanguage", prefab.transform, "Language");
             ctrl.lbCurrentLanguage = Label("lbCurrentLanguage", prefab.transform);
-            Button("btnRate", prefab.transform, "Rate us");
-            Button("btnClose", prefab.transform, "Close");
+            Button("btnRate", prefab.transform, "Rate us").onClick.AddListener(ctrl.OnRateClicked);
+            var close = Button("btnClose", prefab.transform, "Close");
+            close.onClick.AddListener(ctrl.OnClose);
+            AddBackKey(close, BackScreen);
             ctrl.shadownLayer = Obj("ShadowLayer", prefab.transform, false);
             // The popup grows from scale 0 when opened and shrinks back when closed.
             ctrl.languagePopupObj = Obj("LanguagePopup", prefab.transform);
@@ -175,23 +190,29 @@ namespace Host
             Label("lbTitle", prefab.transform, "Shop");
 
             var removeAds = Button("btnRemoveAds", prefab.transform, "Remove Ads");
+            removeAds.onClick.AddListener(ctrl.OnRemoveAdsClicked);
             Set(ctrl, "btnRemoveAds", removeAds);
             Set(ctrl, "priceRemoveAds", Label("priceRemoveAds", removeAds.transform));
 
             var infinity = Button("btnBuyInfinityHeart", prefab.transform, "Unlimited lives 24h");
+            infinity.onClick.AddListener(ctrl.On24HourFreeLifesClicked);
             Set(ctrl, "btnBuyInfinityHeart", infinity);
             Set(ctrl, "priceInfinityHearts", Label("priceInfinityHearts", infinity.transform));
 
             var freeHeart = Button("btnGet1Heart", prefab.transform, "Free heart (video)");
+            freeHeart.onClick.AddListener(ctrl.OnGetFreeLifeClicked);
             Set(ctrl, "btnGet1Heart", freeHeart);
             Set(ctrl, "timeCountDownTMP", Tmp("timeCountDownTMP", freeHeart.transform));
             Set(ctrl, "timeTMP", Tmp("timeTMP", freeHeart.transform));
 
             var hearts50 = Button("btnBuy50Hearts", prefab.transform, "50 hearts");
+            hearts50.onClick.AddListener(ctrl.OnAdd50LifesClicked);
             Set(ctrl, "btnBuy50Hearts", hearts50);
             Set(ctrl, "price50Hearts", Label("price50Hearts", hearts50.transform));
 
-            Button("btnClose", prefab.transform, "Close");
+            var close = Button("btnClose", prefab.transform, "Close");
+            close.onClick.AddListener(ctrl.OnClose);
+            AddBackKey(close, BackScreen);
             return prefab;
         }
 
@@ -217,19 +238,22 @@ namespace Host
             hud.lifeCountDownFill = Add<Image>("Fill", hud.lifeCountDownObj.transform);
             hud.lifeCountDownFill.fillAmount = 0f;
             hud.settingBtn = Button("btnSetting", profile, "Settings").gameObject;
-            Button("btnShop", profile, "Shop");
+            hud.settingBtn.GetComponent<Button>().onClick.AddListener(hud.OnSettingClicked);
+            Button("btnShop", profile, "Shop").onClick.AddListener(hud.ShowPremiumLayer);
 
-            // Message popup: text, Play (HUDSceneCtrl.PlayPreviousSong) and OK, which closes it.
+            // Message popup: text, Play (HUDSceneCtrl.PlayPreviousSong) and OK; both close it.
             hud.CGMessage = Add<CanvasGroup>("Message", t);
             hud.CGMessage.alpha = 0f;
             hud.CGMessage.gameObject.SetActive(false);
             hud.lbMessage = Tmp("lbMessage", hud.CGMessage.transform);
+            var message = hud.CGMessage.gameObject;
             var play = Button("btnPlayMessage", hud.CGMessage.transform, "Play");
             play.onClick.AddListener(hud.PlayPreviousSong);
+            play.onClick.AddListener(() => message.SetActive(false));
             hud.btnPlayMessage = play.gameObject;
             var confirm = Button("btnConfirmMessage", hud.CGMessage.transform, "OK");
-            var message = hud.CGMessage.gameObject;
             confirm.onClick.AddListener(() => message.SetActive(false));
+            AddBackKey(confirm, BackMessage);
             hud.btnConfirmMessage = confirm.gameObject;
 
             hud.DailyReward = Obj("DailyReward", t, false);
@@ -243,8 +267,10 @@ namespace Host
 
             var exit = Add<ExitCtrl>("Exit", t);
             Label("lbExitQuestion", exit.transform, "Do you want to quit the game?");
-            Button("btnExit", exit.transform, "Quit");
-            Button("btnBack", exit.transform, "Back");
+            Button("btnExit", exit.transform, "Quit").onClick.AddListener(exit.OnExit);
+            var back = Button("btnBack", exit.transform, "Back");
+            back.onClick.AddListener(exit.OnBack);
+            AddBackKey(back, BackExit);
             exit.gameObject.SetActive(false);
             Set(hud, "exitCtrl", exit);
 
@@ -266,7 +292,9 @@ namespace Host
             var statistic = Add<StatisticLayerCtrl>("StatisticLayer", t);
             Label("lbStatisticTitle", statistic.transform, "Statistics");
             statistic.lbGamePlay = Label("lbGamePlay", statistic.transform);
-            Button("btnClose", statistic.transform, "Close").onClick.AddListener(statistic.OnCloseClicked);
+            var closeStatistic = Button("btnClose", statistic.transform, "Close");
+            closeStatistic.onClick.AddListener(statistic.OnCloseClicked);
+            AddBackKey(closeStatistic, BackStatistic);
             FillNulls(statistic);
             statistic.transform.localScale = Vector3.zero;
             statistic.gameObject.SetActive(false);
@@ -297,7 +325,7 @@ namespace Host
             Set(ctrl, "loadingAnimator", loading);
             var login = Obj("PanelLoginFacebook", t, false);
             Label("lbLoginHint", login.transform, "Log in with Facebook to see the ranking");
-            Button("btnLogin", login.transform, "Log in");
+            Button("btnLogin", login.transform, "Log in").onClick.AddListener(ctrl.OnLogin);
             Set(ctrl, "panelLoginFacebook", login);
 
             var row = Engine.Prefab("ItemLeaderBoard");
@@ -311,7 +339,9 @@ namespace Host
             // Ranks 0..2 have their own icon, the rest share the fourth.
             Set(rowCtrl, "listIconTop", Sprites("icon_top_", 4));
             Set(ctrl, "ItemLeaderBoardPrefab", row);
-            Button("btnClose", t, "Close");
+            var close = Button("btnClose", t, "Close");
+            close.onClick.AddListener(ctrl.OnHide);
+            AddBackKey(close, BackLeaderBoard);
             FillNulls(ctrl);
             ctrl.gameObject.SetActive(false);
             return ctrl;
@@ -324,7 +354,9 @@ namespace Host
             ctrl.layerRoot = Obj("CharacterLayerRoot", ctrl.transform, false);
             Label("lbCharacters", ctrl.layerRoot.transform, "Characters");
             ctrl.content = Obj("Content", ctrl.layerRoot.transform).transform;
-            Button("btnClose", ctrl.layerRoot.transform, "Close");
+            var close = Button("btnClose", ctrl.layerRoot.transform, "Close");
+            close.onClick.AddListener(ctrl.OnHide);
+            AddBackKey(close, BackCharacters);
             ctrl.avatars = Sprites("avatar_", Characters);
 
             var item = Engine.Prefab("CharacterItem");
@@ -333,6 +365,7 @@ namespace Host
             Set(itemCtrl, "nameTMP", Tmp("nameTMP", item.transform));
             Set(itemCtrl, "starTMP", Tmp("starTMP", item.transform));
             var buy = Button("buyBtn", item.transform, "");
+            buy.onClick.AddListener(itemCtrl.OnBuyItem);
             Set(itemCtrl, "buyBtn", buy);
             Set(itemCtrl, "imageBtnBuy", buy.gameObject.AddComponent<Image>());
             Set(itemCtrl, "buyTMP", Tmp("buyTMP", buy.transform));
@@ -348,6 +381,7 @@ namespace Host
                 icons[i] = Add<Image>("iconAvatar_" + i, pack.transform);
             Set(packCtrl, "iconAvatar", icons);
             var packBuy = Button("buyBtn", pack.transform, "");
+            packBuy.onClick.AddListener(packCtrl.OnBuyItem);
             Set(packCtrl, "buyBtn", packBuy);
             Set(packCtrl, "imageBtnBuy", packBuy.gameObject.AddComponent<Image>());
             Set(packCtrl, "buyTMP", Tmp("buyTMP", packBuy.transform));
@@ -362,8 +396,10 @@ namespace Host
             Set(ctrl, "songNameTMP", Label("songNameTMP", ctrl.transform));
             Set(ctrl, "itemBg", Add<Image>("itemBg", ctrl.transform));
             Set(ctrl, "backgrounds", Sprites("bg_song_", SongBackgrounds));
-            Button("btnPlay", ctrl.transform, "Play");
-            Button("btnBack", ctrl.transform, "Back");
+            Button("btnPlay", ctrl.transform, "Play").onClick.AddListener(ctrl.PlaySong);
+            var back = Button("btnBack", ctrl.transform, "Back");
+            back.onClick.AddListener(ctrl.OnBack);
+            AddBackKey(back, BackGiftSong);
             ctrl.gameObject.SetActive(false);
             return ctrl;
         }
@@ -376,8 +412,10 @@ namespace Host
             Set(ctrl, "avatarCharacter", Add<Image>("avatarCharacter", ctrl.transform));
             Set(ctrl, "nameCharacterTMP", Tmp("nameCharacterTMP", ctrl.transform));
             Set(ctrl, "starUnclockTMP", Tmp("starUnclockTMP", ctrl.transform));
-            Button("btnEquip", ctrl.transform, "Equip");
-            Button("btnBack", ctrl.transform, "Back");
+            Button("btnEquip", ctrl.transform, "Equip").onClick.AddListener(ctrl.Equip);
+            var back = Button("btnBack", ctrl.transform, "Back");
+            back.onClick.AddListener(ctrl.OnBack);
+            AddBackKey(back, BackGiftCharacter);
             ctrl.gameObject.SetActive(false);
             return ctrl;
         }
@@ -397,10 +435,13 @@ namespace Host
             var panelLock = Obj("PanelLock", ctrl.transform, false);
             Label("lbLock", panelLock.transform, "Unlock this song first");
             Set(ctrl, "panelLock", panelLock);
+            // Unlock has no handler on the controller; it stays unwired.
             Set(ctrl, "unlockbutton", Button("btnUnlock", ctrl.transform, "Unlock"));
             ctrl.ActiveStar = Spr("star_on");
             ctrl.DeactiveStar = Spr("star_off");
-            Button("btnClose", ctrl.transform, "Close");
+            var close = Button("btnClose", ctrl.transform, "Close");
+            close.onClick.AddListener(ctrl.OnHide);
+            AddBackKey(close, BackNotice);
             ctrl.gameObject.SetActive(false);
             return ctrl;
         }
@@ -412,8 +453,8 @@ namespace Host
             ctrl.content = Obj("Content", prefab.transform).transform;
             ctrl.content.localScale = new Vector3(1f, 0f, 1f);
             Label("lbBuyDiamond", ctrl.content, "Get more");
-            Button("btnWatchVideo", ctrl.content, "Watch a video");
-            Button("btnGetMore", ctrl.content, "Get more");
+            Button("btnWatchVideo", ctrl.content, "Watch a video").onClick.AddListener(ctrl.OnWatchVideoReward);
+            Button("btnGetMore", ctrl.content, "Get more").onClick.AddListener(ctrl.OnGetMore);
             return prefab;
         }
 
@@ -422,7 +463,9 @@ namespace Host
             var prefab = Engine.Prefab("PremiumLayer");
             var ctrl = prefab.AddComponent<PremiumLayerCtrl>();
             Label("lbPremium", prefab.transform, "Premium");
-            ctrl.btnRestore = Button("btnRestore", prefab.transform, "Restore").gameObject;
+            var restore = Button("btnRestore", prefab.transform, "Restore");
+            restore.onClick.AddListener(ctrl.OnRestoreClicked);
+            ctrl.btnRestore = restore.gameObject;
             return prefab;
         }
 
@@ -457,7 +500,9 @@ namespace Host
             video.image = Add<RawImage>("VideoImage", panel.transform);
             video.panel = Add<Image>("VideoPanel", panel.transform);
             imageCross.gameObject.AddComponent<Button>().onClick.AddListener(cross.OnClick);
-            Button("btnCrossClose", panelCR.transform, "Close").onClick.AddListener(cross.OnClose);
+            var crossClose = Button("btnCrossClose", panelCR.transform, "Close");
+            crossClose.onClick.AddListener(cross.OnClose);
+            AddBackKey(crossClose, BackCrossPromotion);
             Set(cross, "panelCR", panelCR);
             Set(cross, "videoCross", video);
             Set(cross, "imageCross", imageCross);

@@ -56,6 +56,9 @@ namespace Host
                     Engine.SendApplicationPause(parts[0] == "pause");
                     Engine.Step();
                     return "";
+                case "network":
+                    Engine.InternetReachable = parts[1] == "on";
+                    return "";
                 case "example":
                     Engine.LoadScene("Example");
                     Engine.Step();

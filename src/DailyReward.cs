@@ -21,6 +21,7 @@ public class DailyReward : MonoBehaviour
       EvvezoPushAction.OpenFromPushCallBack += OpenFromPushCallBack;
       GetDatetimeCloseGame();
       HUDSceneCtrl.Instance.CheckGiftResult();
+      isSet = true;
     }
   }
 

@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using DG.Tweening;
 using Evvezo.Data;
 using FileHelpers;
 using MoreMountains.Tools;
@@ -23,6 +24,9 @@ public class GameManager : MoreMountains.Tools.Singleton<GameManager>, MMEventLi
 
     private int endlessCount;
     private int characterID;
+    // A jump held over a pause, and the time the pause began
+    private bool pausedInJump;
+    private float pausedAt;
 
     private void OnEnable()
     {
@@ -113,6 +117,15 @@ public class GameManager : MoreMountains.Tools.Singleton<GameManager>, MMEventLi
 
     public void PauseGame()
     {
+        // The runner's timed motion is held: a jump waits, alive, and the assist glide stops
+        var controller = PlayerInput.Instance.Controller;
+        if (controller.state == PlayerController.ActionState.JUMP)
+        {
+            pausedInJump = true;
+            pausedAt = Time.time;
+            controller.state = PlayerController.ActionState.UNDEAD;
+        }
+        PlayerInput.Instance.HelpTween.Pause();
         PlayerInput.Instance.Stop();
         if (RoadManager.Instance.CurAudio != null)
         {
@@ -124,6 +137,14 @@ public class GameManager : MoreMountains.Tools.Singleton<GameManager>, MMEventLi
     {
         RoadManager.Instance.CurAudio.Play();
         PlayerInput.Instance.Play();
+        PlayerInput.Instance.HelpTween.Play();
+        // The jump goes on from where the pause held it
+        if (pausedInJump)
+        {
+            pausedInJump = false;
+            PlayerInput.Instance.Controller.state = PlayerController.ActionState.JUMP;
+            PlayerInput.Instance.Controller.jumpStartTime += Time.time - pausedAt;
+        }
     }
 
     /// <summary>
@@ -134,6 +155,7 @@ public class GameManager : MoreMountains.Tools.Singleton<GameManager>, MMEventLi
         endlessCount = 0;
         SetPitch(1f);
         RoadManager.Instance.ResetMilestone();
+        ResetCounters();
         PlayerInput.Instance.RevivePlayer();
         resultCtrl.CloseUI();
         StartCoroutine(IEShowStartWindow());
@@ -156,8 +178,18 @@ public class GameManager : MoreMountains.Tools.Singleton<GameManager>, MMEventLi
         endlessCount++;
         SetPitch(RoadManager.Instance.pitchRate + endlessPitchStep);
         RoadManager.Instance.ResetMilestone();
+        ResetCounters();
         PlayerInput.Instance.RevivePlayer();
         StartCoroutine(IEShowStartWindow());
+    }
+
+    /// <summary>
+    /// A new attempt counts its Perfects and combos afresh; a continue keeps them.
+    /// </summary>
+    private void ResetCounters()
+    {
+        PlayerInput.Instance.perfectScore = PlayerInput.Instance.maxPerfectScore = 0;
+        EffectController.instance.curCombo = EffectController.instance.curMaxCombo = 0;
     }
 
     public void OnMMEvent(MMGameEvent gameEvent)

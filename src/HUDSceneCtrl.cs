@@ -368,7 +368,8 @@ public class HUDSceneCtrl : MoreMountains.Tools.PersistentSingleton<HUDSceneCtrl
         MoreMountains.Tools.Singleton<SoundPalette>.Instance.PlaySoundEffect(SoundPalette.SOUND_EFFECT.CLICK);
         MoreMountains.Tools.Singleton<SoundPalette>.Instance.StopBGM(0.5f);
         Singleton<PlayerDataService>.Instance.SetSong(trySongID);
-        SingletonMono<MainGameManager>.Instance.OpenPlaySceneUnity();
+        if (!SingletonMono<MainGameManager>.Instance.OpenPlaySceneUnity())
+            return;
         SingletonMono<AnalycticService>.Instance.LogEvent("End_Game", new System.Collections.Generic.Dictionary<string, object>() { { "SongName",  Singleton<ConfigManager>.Instance.configSongData.GetSongDataById(trySongID).songName} }, ANALYTIC_MODULE.ALL);
         // The song is marked as temporarily unlocked through PlayerPrefs. It is added to songDic
         // with a value of 0 only if it is not already there, which avoids a duplicate-key
@@ -390,6 +391,7 @@ public class HUDSceneCtrl : MoreMountains.Tools.PersistentSingleton<HUDSceneCtrl
         // types pass through here and are ignored when it is false.
         if (tryThisSong)
         {
+            tryThisSong = false;
             startUnlockByVideoReward();
         }
     }

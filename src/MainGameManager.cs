@@ -196,17 +196,18 @@ public class MainGameManager : SingletonMono<MainGameManager>
         }
     }
 
-    public void OpenPlaySceneUnity()
+    public bool OpenPlaySceneUnity()
     {
         // A life is spent before loading starts; if none is left, gameplay is not loaded and a
         // message is shown instead.
         if (PlayerDataService.Instance.SpendOneLive())
         {
             StartCoroutine(IEStartGamePlay());
-            
+            return true;
         }else
         {
             PersistentSingleton<HUDSceneCtrl>.Instance.ShowMessage("Not enough life", false);
+            return false;
         }
 
     }

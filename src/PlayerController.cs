@@ -103,7 +103,7 @@ public class PlayerController : MonoBehaviour
     Vector3 centerGroundCastOrigin;
 
     // Jump start time
-    float jumpStartTime;
+    internal float jumpStartTime;
 
     // Animator
     private Animator anim;

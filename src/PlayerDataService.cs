@@ -30,10 +30,9 @@ public class PlayerDataService : Singleton<PlayerDataService>
                 var strData = Encoding.UTF8.GetString(data);
                 var dataString = FileUtilities.DecodeData(strData);
 
-                fsData solidData = fsJsonParser.Parse(dataString);
-
                 try
                 {
+                    fsData solidData = fsJsonParser.Parse(dataString);
                     if (FileUtilities.JSONSerializer.TryDeserialize(solidData, ref playerData).Failed)
                     {
                         Debug.LogError("CAN NOT PARSE PROFILE DATA FROM LOCAL - CREATE DEFAULT");

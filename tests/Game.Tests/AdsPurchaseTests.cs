@@ -112,6 +112,20 @@ namespace Game.Tests
             Play.Do("wait 3", "call ResultCtrl BackToMainMenu", "wait 3");
             Assert.False(Data.gameData.songDic.ContainsKey(1));
             Assert.Equal(-1, PlayerPrefs.GetInt("unlockTemporarySongID", -1));
+            // A later rewarded video grants only its own reward.
+            Play.Do("call HUD ShowPremiumLayer", "wait 1");
+            Assert.DoesNotContain("Song_unlock", Play.Log(() => Play.Do("call " + Shop + " OnGetFreeLifeClicked", "wait 1")));
+            Assert.Equal(10, Data.live);
+        }
+
+        [Fact]
+        public void TrialRefusedForWantOfLifeLeavesNoTrialMark()
+        {
+            Play.Start();
+            Data.live = 0;
+            Assert.Contains("lbMessage: Not enough life", Play.Do("call songItem_1 OnClicked", "wait 1", "show"));
+            Assert.Equal(-1, PlayerPrefs.GetInt("unlockTemporarySongID", -1));
+            Assert.False(Data.gameData.songDic.ContainsKey(1));
         }
 
         [Fact]

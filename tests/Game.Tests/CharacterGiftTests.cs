@@ -90,6 +90,17 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void PauseRecordsCloseTimeAndSchedulesReminders()
+        {
+            Play.Start();
+            PlayerPrefs.SetInt(GameConst.PREFER_DateTimeClose, 1010000);
+            NotificationManager.Instance.Scheduled.Clear();
+            Play.Do("pause");
+            Assert.NotEqual(1010000, PlayerPrefs.GetInt(GameConst.PREFER_DateTimeClose));
+            Assert.Equal(new[] { 11, 12, 13 }, new SortedSet<int>(NotificationManager.Instance.Scheduled.Keys));
+        }
+
+        [Fact]
         public void LocalPushSchedulesAndCancelsThroughTheStandIn()
         {
             Play.Start();

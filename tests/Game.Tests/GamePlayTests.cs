@@ -111,6 +111,45 @@ namespace Game.Tests
             screen = Wait(8);
             Assert.Contains("Star3", screen);
             Assert.Contains("CompletePercent", screen);
+            // The endless round counts its own Perfects: none
+            Assert.Contains("PerfectPercent: Perfect: 0%", screen);
+        }
+
+        [Fact]
+        public void RestartCountsPerfectAndComboOfTheNewAttemptOnly()
+        {
+            Begin();
+            for (int i = 1; i <= 6; i++)
+                Tap(i);
+            Play.Do("wait 3", "call ResultCtrl ResetGame", "wait 1");
+            Go();
+            for (int i = 1; i <= 4; i++)
+                Tap(i);
+            var screen = Wait(3);
+            Assert.Contains("MaxCombo: Max Combo: X4", screen);
+            Assert.Contains("PerfectPercent: Perfect: " + Math.Round(4f / (Points.Count - 2) * 100f) + "%", screen);
+        }
+
+        /// <summary>Pauses after some seconds and resumes a second later; the beats move by the paused span.</summary>
+        static void PauseAndResume(float after)
+        {
+            Wait(after);
+            float at = Time.time;
+            Play.Do("call ResultCtrl PauseGame", "wait 1", "call ResultCtrl ResumeGame", "wait 0.5");
+            start += Time.time - at;
+            Play.Do("call ResultCtrl StartGame");
+        }
+
+        [Fact]
+        public void PauseHoldsTheAssistGlideAndAJumpInProgress()
+        {
+            Begin();
+            Assert.Contains("GOOD!", Tap(1, 0.075f));
+            PauseAndResume(0.1f);
+            Assert.Contains("PERFECT!", Tap(2));
+            Tap(3);
+            PauseAndResume(0.25f);
+            Assert.Contains("PERFECT! x3", Tap(4));
         }
 
         [Fact]
@@ -134,6 +173,16 @@ namespace Game.Tests
             Assert.Contains("lbLife:", screen);
             screen = Play.Do("call songItem_0 OnClicked", "wait 0.5", "call LoadingCtrl OnClickHome", "wait 2", "show");
             Assert.Contains("lbSongName: First Steps", screen);
+        }
+
+        [Fact]
+        public void BackKeyPausesAndResumeButtonResumes()
+        {
+            Begin();
+            Assert.Contains("PauseTitle", Play.Do("key escape", "show"));
+            var screen = Play.Do("call btnResume onClick", "show");
+            Assert.Contains("TapToStart", screen);
+            Assert.DoesNotContain("PauseTitle", screen);
         }
     }
 }

@@ -66,9 +66,13 @@ namespace Game.Tests
         public void BackKeyOpensExitLayerThatGoesBackOrQuits()
         {
             Play.Start();
+            // Over Settings the back key closes them; on the song list it opens the exit layer, then closes it.
+            var screen = Play.Do("call btnSetting onClick", "key escape", "show");
+            Assert.DoesNotContain("lbTitle: Settings", screen);
+            Assert.DoesNotContain("lbExitQuestion", screen);
             Assert.Contains("lbExitQuestion", Play.Do("key escape", "show"));
-            Assert.DoesNotContain("lbExitQuestion", Play.Do("call Exit OnBack", "show"));
-            Play.Do("key escape", "call Exit OnExit");
+            Assert.DoesNotContain("lbExitQuestion", Play.Do("key escape", "show"));
+            Play.Do("key escape", "call btnExit onClick");
             Assert.True(Engine.QuitRequested);
         }
 
