@@ -154,9 +154,7 @@ namespace Host
             Label("lbLanguage", prefab.transform, "Language");
             ctrl.lbCurrentLanguage = Label("lbCurrentLanguage", prefab.transform);
             Button("btnRate", prefab.transform, "Rate us").onClick.AddListener(ctrl.OnRateClicked);
-            var close = Button("btnClose", prefab.transform, "Close");
-            close.onClick.AddListener(ctrl.OnClose);
-            AddBackKey(close, BackScreen);
+            CloseButton("btnClose", prefab.transform, "Close", ctrl.OnClose, BackScreen);
             ctrl.shadownLayer = Obj("ShadowLayer", prefab.transform, false);
             // The popup grows from scale 0 when opened and shrinks back when closed.
             ctrl.languagePopupObj = Obj("LanguagePopup", prefab.transform);
@@ -210,9 +208,7 @@ namespace Host
             Set(ctrl, "btnBuy50Hearts", hearts50);
             Set(ctrl, "price50Hearts", Label("price50Hearts", hearts50.transform));
 
-            var close = Button("btnClose", prefab.transform, "Close");
-            close.onClick.AddListener(ctrl.OnClose);
-            AddBackKey(close, BackScreen);
+            CloseButton("btnClose", prefab.transform, "Close", ctrl.OnClose, BackScreen);
             return prefab;
         }
 
@@ -251,9 +247,7 @@ namespace Host
             play.onClick.AddListener(hud.PlayPreviousSong);
             play.onClick.AddListener(() => message.SetActive(false));
             hud.btnPlayMessage = play.gameObject;
-            var confirm = Button("btnConfirmMessage", hud.CGMessage.transform, "OK");
-            confirm.onClick.AddListener(() => message.SetActive(false));
-            AddBackKey(confirm, BackMessage);
+            var confirm = CloseButton("btnConfirmMessage", hud.CGMessage.transform, "OK", () => message.SetActive(false), BackMessage);
             hud.btnConfirmMessage = confirm.gameObject;
 
             hud.DailyReward = Obj("DailyReward", t, false);
@@ -268,9 +262,7 @@ namespace Host
             var exit = Add<ExitCtrl>("Exit", t);
             Label("lbExitQuestion", exit.transform, "Do you want to quit the game?");
             Button("btnExit", exit.transform, "Quit").onClick.AddListener(exit.OnExit);
-            var back = Button("btnBack", exit.transform, "Back");
-            back.onClick.AddListener(exit.OnBack);
-            AddBackKey(back, BackExit);
+            CloseButton("btnBack", exit.transform, "Back", exit.OnBack, BackExit);
             exit.gameObject.SetActive(false);
             Set(hud, "exitCtrl", exit);
 
@@ -292,9 +284,7 @@ namespace Host
             var statistic = Add<StatisticLayerCtrl>("StatisticLayer", t);
             Label("lbStatisticTitle", statistic.transform, "Statistics");
             statistic.lbGamePlay = Label("lbGamePlay", statistic.transform);
-            var closeStatistic = Button("btnClose", statistic.transform, "Close");
-            closeStatistic.onClick.AddListener(statistic.OnCloseClicked);
-            AddBackKey(closeStatistic, BackStatistic);
+            CloseButton("btnClose", statistic.transform, "Close", statistic.OnCloseClicked, BackStatistic);
             FillNulls(statistic);
             statistic.transform.localScale = Vector3.zero;
             statistic.gameObject.SetActive(false);
@@ -339,9 +329,7 @@ namespace Host
             // Ranks 0..2 have their own icon, the rest share the fourth.
             Set(rowCtrl, "listIconTop", Sprites("icon_top_", 4));
             Set(ctrl, "ItemLeaderBoardPrefab", row);
-            var close = Button("btnClose", t, "Close");
-            close.onClick.AddListener(ctrl.OnHide);
-            AddBackKey(close, BackLeaderBoard);
+            CloseButton("btnClose", t, "Close", ctrl.OnHide, BackLeaderBoard);
             FillNulls(ctrl);
             ctrl.gameObject.SetActive(false);
             return ctrl;
@@ -354,9 +342,7 @@ namespace Host
             ctrl.layerRoot = Obj("CharacterLayerRoot", ctrl.transform, false);
             Label("lbCharacters", ctrl.layerRoot.transform, "Characters");
             ctrl.content = Obj("Content", ctrl.layerRoot.transform).transform;
-            var close = Button("btnClose", ctrl.layerRoot.transform, "Close");
-            close.onClick.AddListener(ctrl.OnHide);
-            AddBackKey(close, BackCharacters);
+            CloseButton("btnClose", ctrl.layerRoot.transform, "Close", ctrl.OnHide, BackCharacters);
             ctrl.avatars = Sprites("avatar_", Characters);
 
             var item = Engine.Prefab("CharacterItem");
@@ -397,9 +383,7 @@ namespace Host
             Set(ctrl, "itemBg", Add<Image>("itemBg", ctrl.transform));
             Set(ctrl, "backgrounds", Sprites("bg_song_", SongBackgrounds));
             Button("btnPlay", ctrl.transform, "Play").onClick.AddListener(ctrl.PlaySong);
-            var back = Button("btnBack", ctrl.transform, "Back");
-            back.onClick.AddListener(ctrl.OnBack);
-            AddBackKey(back, BackGiftSong);
+            CloseButton("btnBack", ctrl.transform, "Back", ctrl.OnBack, BackGiftSong);
             ctrl.gameObject.SetActive(false);
             return ctrl;
         }
@@ -413,9 +397,7 @@ namespace Host
             Set(ctrl, "nameCharacterTMP", Tmp("nameCharacterTMP", ctrl.transform));
             Set(ctrl, "starUnclockTMP", Tmp("starUnclockTMP", ctrl.transform));
             Button("btnEquip", ctrl.transform, "Equip").onClick.AddListener(ctrl.Equip);
-            var back = Button("btnBack", ctrl.transform, "Back");
-            back.onClick.AddListener(ctrl.OnBack);
-            AddBackKey(back, BackGiftCharacter);
+            CloseButton("btnBack", ctrl.transform, "Back", ctrl.OnBack, BackGiftCharacter);
             ctrl.gameObject.SetActive(false);
             return ctrl;
         }
@@ -439,9 +421,7 @@ namespace Host
             Set(ctrl, "unlockbutton", Button("btnUnlock", ctrl.transform, "Unlock"));
             ctrl.ActiveStar = Spr("star_on");
             ctrl.DeactiveStar = Spr("star_off");
-            var close = Button("btnClose", ctrl.transform, "Close");
-            close.onClick.AddListener(ctrl.OnHide);
-            AddBackKey(close, BackNotice);
+            CloseButton("btnClose", ctrl.transform, "Close", ctrl.OnHide, BackNotice);
             ctrl.gameObject.SetActive(false);
             return ctrl;
         }
@@ -500,9 +480,7 @@ namespace Host
             video.image = Add<RawImage>("VideoImage", panel.transform);
             video.panel = Add<Image>("VideoPanel", panel.transform);
             imageCross.gameObject.AddComponent<Button>().onClick.AddListener(cross.OnClick);
-            var crossClose = Button("btnCrossClose", panelCR.transform, "Close");
-            crossClose.onClick.AddListener(cross.OnClose);
-            AddBackKey(crossClose, BackCrossPromotion);
+            CloseButton("btnCrossClose", panelCR.transform, "Close", cross.OnClose, BackCrossPromotion);
             Set(cross, "panelCR", panelCR);
             Set(cross, "videoCross", video);
             Set(cross, "imageCross", imageCross);
@@ -540,6 +518,15 @@ namespace Host
         {
             Set(target, tmpField, Tmp(tmpField, parent));
             Set(target, textField, Label(textField, legacy));
+        }
+
+        /// <summary>A layer's close or back button: it runs its handler, and the back key presses it.</summary>
+        static Button CloseButton(string name, Transform parent, string caption, UnityEngine.Events.UnityAction close, int priority)
+        {
+            var button = Button(name, parent, caption);
+            button.onClick.AddListener(close);
+            AddBackKey(button, priority);
+            return button;
         }
 
         /// <summary>An object with a Button and, when given, a caption child.</summary>
