@@ -88,7 +88,7 @@ public class CharacterLayerCtrl : MonoBehaviour
         PlayerDataModel playerData = Singleton<PlayerDataService>.Instance.GetPlayerData();
         if (playerData.gameData.characterUnlock.Count == 0)
         {
-            playerData.gameData.characterUnlock = SingletonMono<MainGameManager>.Instance.mainGameConfigs.characterUnclock;
+            playerData.gameData.characterUnlock = SingletonMono<MainGameManager>.Instance.mainGameConfigs.characterUnclock.ConvertAll(item => JsonUtility.FromJson<ItemInfo>(JsonUtility.ToJson(item)));
         }
         return playerData.gameData.characterUnlock;
     }

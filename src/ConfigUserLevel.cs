@@ -41,8 +41,8 @@ public class ConfigUserLevel : GConfigDataTable<ConfigUserLevelItem>
 
     /// <summary>
     /// Starts at row currentLevel - 1. Above level 1 it counts rows whose expTotal the experience
-    /// reaches. At level 1 it returns the index of the first row not reached, and 0 if every row is
-    /// reached.
+    /// reaches. At level 1 it returns the index of the first row not reached, and the row count if
+    /// every row is reached.
     /// </summary>
     public int GetTotalLevelUpAfterAddExp(int totalExp, int currentLevel)
     {
@@ -66,6 +66,7 @@ public class ConfigUserLevel : GConfigDataTable<ConfigUserLevelItem>
                     levelUp = i;
                     break;
                 }
+                levelUp++;
             }
         }
         return levelUp;

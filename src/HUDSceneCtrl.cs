@@ -228,9 +228,9 @@ public class HUDSceneCtrl : MoreMountains.Tools.PersistentSingleton<HUDSceneCtrl
             infinityHeartObj.SetActive(true);
             normalHeartObj.SetActive(false);
             
-            // This coroutine is started by reference and is never stopped here. Each call while
-            // unlimited lives are active starts another one that writes to the same label.
-            StartCoroutine(IERunInfinityHeartCountDown(timeLeft));
+            // Started by its name, so the countdown of an earlier refresh is stopped first.
+            StopCoroutine("IERunInfinityHeartCountDown");
+            StartCoroutine("IERunInfinityHeartCountDown", timeLeft);
         }
         else
         {

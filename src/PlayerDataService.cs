@@ -177,9 +177,9 @@ public class PlayerDataService : Singleton<PlayerDataService>
     {
         if (GetPlayerData().gameData.characterUnlock.Count == 0)
         {
-            // An empty list is filled from the config list itself rather than a copy, so later
-            // flag changes also apply to that config list.
-            GetPlayerData().gameData.characterUnlock = SingletonMono<MainGameManager>.Instance.mainGameConfigs.characterUnclock;
+            // An empty list is filled with copies of the config items, so flag changes stay in
+            // the profile.
+            GetPlayerData().gameData.characterUnlock = SingletonMono<MainGameManager>.Instance.mainGameConfigs.characterUnclock.ConvertAll(item => JsonUtility.FromJson<ItemInfo>(JsonUtility.ToJson(item)));
         }
 
         for (int i = 0; i< GetPlayerData().gameData.characterUnlock.Count; i++)
@@ -329,7 +329,7 @@ public class PlayerDataService : Singleton<PlayerDataService>
         int totalStar = GetTotalStar();
         if (GetPlayerData().gameData.characterUnlock.Count == 0)
         {
-            GetPlayerData().gameData.characterUnlock = SingletonMono<MainGameManager>.Instance.mainGameConfigs.characterUnclock;
+            GetPlayerData().gameData.characterUnlock = SingletonMono<MainGameManager>.Instance.mainGameConfigs.characterUnclock.ConvertAll(item => JsonUtility.FromJson<ItemInfo>(JsonUtility.ToJson(item)));
         }
         for (int i = 0; i < GetPlayerData().gameData.characterUnlock.Count; i++)
         {

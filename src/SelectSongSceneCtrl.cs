@@ -121,9 +121,8 @@ public class SelectSongSceneCtrl : SingletonMono<SelectSongSceneCtrl>
 	if (isHighlightSnap)
         {
             // Scrolls to three items before the last unlocked one. With 10 unlocked songs and
-            // ItemSize 250, (10-1-2)*250 = 1750. Fewer than 3 unlocked songs give a negative
-            // offset.
-            float SnapDistance = (count-1-2) * ItemSize;
+            // ItemSize 250, (10-1-2)*250 = 1750. Fewer than 3 unlocked songs stay at the top.
+            float SnapDistance = Mathf.Max(0, count-1-2) * ItemSize;
             Debug.LogError($"SnapDistance={SnapDistance}");
             contentParent.anchoredPosition = new Vector2(0, SnapDistance);
         }

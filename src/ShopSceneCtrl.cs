@@ -93,6 +93,8 @@ public class ShopSceneCtrl : MonoBehaviour
         } else
         {
             btnBuyInfinityHeart.interactable = true;
+            btnBuy50Hearts.interactable = true;
+            btnGet1Heart.interactable = true;
             priceInfinityHearts.text = PersistentSingleton<IAPService>.Instance.GetLocalPriceString("com.evvezo.ttd.24h");
            
         }

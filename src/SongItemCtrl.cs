@@ -60,6 +60,10 @@ public class SongItemCtrl : InfinityBaseDragItem
         // An out-of-range bgID falls back to background 0. backgroundsColor is read with the same
         // index, so it must be at least as long as backgrounds.
         int bgIndex = songData.bgID >= backgrounds.Length ? 0 : songData.bgID;
+        // A recycled item first hides the markers of the song it showed before.
+        difficulty[0].SetActive(false);
+        difficulty[1].SetActive(false);
+        vocal.SetActive(false);
         if (songData.difficulty != 0)
         {
             // Difficulty 1 or 2 shows difficulty[0] or difficulty[1]. A difficulty of 0 shows no
@@ -102,9 +106,13 @@ public class SongItemCtrl : InfinityBaseDragItem
     {
         if (IsStarUnlock())
         {
-            // A locked song with a nonzero canTry can be tried through a rewarded video. Stars are
-            // only refreshed for unlocked songs.
+            // A locked song with a nonzero canTry can be tried through a rewarded video. A locked
+            // song shows no stars.
             songStatus = songData.canTry == 0 ? SongStatus.STAR_LOCK : SongStatus.TRIAL;
+            foreach (GameObject star in stars)
+            {
+                star.SetActive(false);
+            }
         }
         else
         {

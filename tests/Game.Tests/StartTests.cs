@@ -85,6 +85,26 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void CorruptProfileStartsWithDefaultProfile()
+        {
+            var dir = Play.NewData();
+            File.WriteAllText(Path.Combine(dir, "ProfileService"), "{\"deviceId\":\"x\",\"live\":");
+            var screen = Play.Start(dir) + Play.Do("show");
+            Assert.Contains("lbSongObtain: Song Unlocked 1/5", screen);
+        }
+
+        /// <summary>The list controls reload a recycled item with another song.</summary>
+        [Fact]
+        public void RecycledSongItemShowsOnlyItsNewSongsMarkers()
+        {
+            StartWith(10, 0, "{\"0\":2}");
+            Play.Do("call songItem_1 Reload 0", "call songItem_0 Reload 2");
+            var item = Runner.Find("songItem_1").transform;
+            Assert.False(item.Find("difficulty_1").gameObject.activeSelf || item.Find("vocal").gameObject.activeSelf);
+            Assert.False(Runner.Find("songItem_0").transform.Find("star_0").gameObject.activeSelf);
+        }
+
+        [Fact]
         public void StartingSongSpendsLifeAndLoadsGamePlay()
         {
             Play.Start();
