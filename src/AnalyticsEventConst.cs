@@ -16,7 +16,7 @@ public class AnalyticsEventConst : MonoBehaviour {
 	public const string RewardVideoAds = "Reward_Video_Ads";
 
 	//FBQ
-	public const string FBQ_InitFiB = "FQB_InitFiB";
+	public const string FBQ_InitFiB = "FBQ_InitFiB";
 	public const string FBQ_InGameFirstTime = "FBQ_InGameFirstTime";
 
 	public const string FBQ_LG_Step2 = "FBQ_LG_Step2";

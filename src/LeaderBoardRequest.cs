@@ -141,8 +141,8 @@ public class LeaderBoardRequest : MonoBehaviour
         get
         {
             // Created with new rather than AddComponent, so this instance is not attached to any
-            // GameObject.
-            if (instance == null)
+            // GameObject; Unity's == null is always true for it, so the reference is checked.
+            if (ReferenceEquals(instance, null))
             {
                 instance = new LeaderBoardRequest();
 

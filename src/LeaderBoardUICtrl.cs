@@ -187,6 +187,13 @@ public class LeaderBoardUICtrl : MonoBehaviour
             Singleton<PlayerDataService>.Instance.SavePlayerData();
             SingletonMono<AnalycticService>.Instance.LogEvent("Facebook_Login");
         }
+        else
+        {
+            // Cancelled or failed: back to the login panel so the user can retry.
+            loadingAnimator.gameObject.SetActive(false);
+            panelLeaderBoard.SetActive(false);
+            panelLoginFacebook.SetActive(true);
+        }
     }
 
     private void OnCompleteGetInfoFB(IGraphResult iGraphResult)

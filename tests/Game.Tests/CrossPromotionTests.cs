@@ -27,7 +27,7 @@ namespace Game.Tests
             Assert.NotNull(Runner.Find("PanelCR"));
             Assert.NotNull(Runner.Find("ImageCross").GetComponent<Image>().sprite);
             Assert.NotNull(Runner.Find("VideoImage").GetComponent<RawImage>().texture);
-            Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "AmaCross", "game2.jpg")));
+            Assert.Single(Directory.GetFiles(Path.Combine(Application.persistentDataPath, "AmaCross"), "game2_*.jpg"));
             Assert.Equal(new[] { "com.example.game2" }, Shown());
         }
 

@@ -294,8 +294,8 @@ namespace Evvezo.CrossPromotion
         {
             bool isLocal = false;
             string urlImage = currentAdsItem.image_link;
-            // The cache name is the link's file name with ".jpg". Links ending ".../a/banner.png"
-            // and ".../b/banner.png" both map to AmaCross/banner.jpg.
+            // The cache name is the link's file name and a hash of the whole link, with ".jpg", so
+            // ".../a/banner.png" and ".../b/banner.png" are cached apart.
             string cacheFile = FileUtilities.GetWritablePath(GetFileCache(currentAdsItem.image_link));
             if (FileUtilities.IsFileExist(cacheFile, true))
             {
@@ -382,16 +382,22 @@ namespace Evvezo.CrossPromotion
                                 {
                                     if (res.bytes != null)
                                     {
+                                        // The earlier URL is cleared before the file is rewritten and
+                                        // the new one recorded only once the write succeeds, so a
+                                        // failed or cut-off write never passes for either. A failed
+                                        // write plays the video from its link.
+                                        PlayerPrefs.SetString(PREF_AMA_VIDEO_CACHE, string.Empty);
+                                        PlayerPrefs.Save();
                                         if (isThread)
                                         {
                                             this.StartCoroutineAsync(SaveFileRoutine(res.bytes, cacheVideoFile,
                                                 delegate(bool resSave)
                                                 {
-                                                    OnCompleteDownloadVideo(localURL);
-                                                    // The URL is recorded only after the save routine
-                                                    // completes, so a different earlier URL never points
-                                                    // at the new file.
-                                                    PlayerPrefs.SetString(PREF_AMA_VIDEO_CACHE, urlVideo);
+                                                    OnCompleteDownloadVideo(resSave ? localURL : urlVideo);
+                                                    if (resSave)
+                                                    {
+                                                        PlayerPrefs.SetString(PREF_AMA_VIDEO_CACHE, urlVideo);
+                                                    }
                                                 }));
                                         }
                                         else
@@ -399,8 +405,11 @@ namespace Evvezo.CrossPromotion
                                             StartCoroutine(SaveFileRoutine(res.bytes, cacheVideoFile,
                                                 delegate(bool resSave)
                                                 {
-                                                    OnCompleteDownloadVideo(localURL);
-                                                    PlayerPrefs.SetString(PREF_AMA_VIDEO_CACHE, urlVideo);
+                                                    OnCompleteDownloadVideo(resSave ? localURL : urlVideo);
+                                                    if (resSave)
+                                                    {
+                                                        PlayerPrefs.SetString(PREF_AMA_VIDEO_CACHE, urlVideo);
+                                                    }
                                                 }));
                                         }
                                     }
@@ -475,18 +484,18 @@ namespace Evvezo.CrossPromotion
 
 
         /// <summary>
-        /// The callback always receives true. If the write throws, the routine ends and the
-        /// callback never runs.
+        /// The callback receives false if the write throws.
         /// </summary>
         private IEnumerator SaveFileRoutine(byte[] bytes, string pathFile, System.Action<bool> callback)
         {
+            bool isSaved = true;
             try
             {
                 FileUtilities.SaveFileOtherThread(bytes, pathFile);
             }
             catch (System.Exception e)
             {
-                yield break;
+                isSaved = false;
             }
 
             // Unity objects are touched in the callback, so it must run on the main thread. The
@@ -496,7 +505,7 @@ namespace Evvezo.CrossPromotion
             //...back on the main thread
             if (callback != null)
             {
-                callback.Invoke(true);
+                callback.Invoke(isSaved);
             }
 
             if (isThread)
@@ -587,7 +596,8 @@ namespace Evvezo.CrossPromotion
 
         private string GetFileCache(string link)
         {
-            string urlFile = "AmaCross/" + Path.GetFileNameWithoutExtension(link) + ".jpg";
+            string urlFile = "AmaCross/" + Path.GetFileNameWithoutExtension(link) + "_" + System.BitConverter.ToString(
+                System.Security.Cryptography.MD5.Create().ComputeHash(System.Text.Encoding.UTF8.GetBytes(link))).Replace("-", "") + ".jpg";
             return urlFile;
         }
 

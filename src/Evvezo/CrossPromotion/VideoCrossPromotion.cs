@@ -15,6 +15,7 @@ namespace Evvezo.CrossPromotion
         public VideoPlayer videoPlayer;
         public AudioSource audioSource;
         private string url = string.Empty;
+        private const float PREPARE_TIME_OUT = 10f;
 
         void Start()
         {
@@ -82,16 +83,17 @@ namespace Evvezo.CrossPromotion
             //Set video To Play then prepare Audio to prevent Buffering
             videoPlayer.Prepare();
 
-            // Waits with no time limit. The callback only ever receives true, and it never runs if
-            // preparation does not finish.
-            while (!videoPlayer.isPrepared)
+            // An address that cannot be reached or decoded never prepares: after PREPARE_TIME_OUT
+            // seconds the callback receives false.
+            float timeBegin = Time.realtimeSinceStartup;
+            while (!videoPlayer.isPrepared && Time.realtimeSinceStartup - timeBegin < PREPARE_TIME_OUT)
             {
                 yield return null;
             }
 
             if (callback != null)
             {
-                callback.Invoke(true);
+                callback.Invoke(videoPlayer.isPrepared);
             }
         }
 
