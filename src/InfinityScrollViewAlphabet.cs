@@ -326,9 +326,10 @@ public class InfinityScrollViewAlphabet : InfinityScrollView
 
                 char nextChar = (char)(i + 1);
                 // Matches entries whose first character lies in [i, i+1); the scan stops at the
-                // first that does not, so the input must already be sorted.
+                // first that does not, so the input must already be sorted. Culture order puts
+                // '[' (after Z) before the letters, so Z matches by its own character.
                 if (alphabetSortedList[j].Substring(0, 1).CompareTo(i + string.Empty) >= 0
-                    && alphabetSortedList[j].Substring(0, 1).CompareTo(nextChar + string.Empty) == -1 )
+                    && (i == 'Z' ? alphabetSortedList[j][0] == 'Z' : alphabetSortedList[j].Substring(0, 1).CompareTo(nextChar + string.Empty) == -1))
                 {
                     isNeedAlphabet = true;
                     flag++;
@@ -353,6 +354,7 @@ public class InfinityScrollViewAlphabet : InfinityScrollView
 
       
         // OTHER
+        isNeedAlphabet = false;
         for (int i = flag; i < totalCount; i++)
         {
             alphabetSortedList[i] = alphabetSortedList[i].ToUpper();

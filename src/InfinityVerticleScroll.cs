@@ -61,7 +61,7 @@ public class InfinityVerticleScroll : MonoBehaviour
         for (int i = 0; i < itemGenerate && i < totalNumberItem; i++)
         {
             GameObject obj = null;
-            if(!isInit)
+            if(i >= listItem.Count)
             {
                 obj = GameObject.Instantiate(prefab) as GameObject;
                 obj.name = "item_"+i;
@@ -71,7 +71,7 @@ public class InfinityVerticleScroll : MonoBehaviour
                 listItem.Add(obj);
                 dicItem[obj] = obj.GetComponent<InfinityVerticleItem>();
 
-                // After the first setup the same pool is reused and repositioned instead of
+                // Views the pool already holds are reused and repositioned instead of
                 // instantiated again.
                 Reload(obj,i);
                 arrayCurrent[i] = obj;
@@ -79,10 +79,17 @@ public class InfinityVerticleScroll : MonoBehaviour
             else
             {
                 obj = listItem[i];
+                obj.SetActive(true);
                 Reload(obj,i);
 
                 arrayCurrent[i] = obj;
             }
+        }
+
+        // Views beyond the rows are hidden until a longer list needs them again.
+        for (int i = totalNumberItem; i < listItem.Count; i++)
+        {
+            listItem[i].SetActive(false);
         }
 
         isInit = true;
@@ -136,8 +143,8 @@ public class InfinityVerticleScroll : MonoBehaviour
     }
 
     /// <summary>
-    /// Inverse direction: converts a visual slot to a data index by subtracting skips at or before
-    /// it, clamped at 0.
+    /// Inverse direction: converts a visual slot to a data index by subtracting skips whose slot
+    /// (index plus the skips before it) is at or before it, clamped at 0.
     /// </summary>
     public int GetIndexRejectSkip(int index)
     {
@@ -145,7 +152,7 @@ public class InfinityVerticleScroll : MonoBehaviour
 
         for (int i = 0; i < list_skip_Index.Count; i++) 
         {
-            if(list_skip_Index[i] <= index)
+            if(list_skip_Index[i]+i <= index)
             {
                 targetIndex--;
             }

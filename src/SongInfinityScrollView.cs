@@ -134,9 +134,16 @@ public class SongInfinityScrollView : InfinityScrollView
         if (enableSnap)
             SetUpSnap();
     }
+    // A pooled row hidden for a custom item shows again when recycling reloads it.
+    protected override void Reload(GameObject obj, int indexReload)
+    {
+        obj.SetActive(true);
+        base.Reload(obj, indexReload);
+    }
     /// <summary>
     /// Runs only after Setup. Rows before Index keep their own data, the slot at Index gets a new
-    /// customItem copy, and later rows show the entry before their own.
+    /// customItem copy in place of its pooled row and of an earlier copy, and later rows show the
+    /// entry before their own.
     /// </summary>
     public void AddCustomItem(GameObject customItem, int Index)
     {
@@ -144,6 +151,12 @@ public class SongInfinityScrollView : InfinityScrollView
         bool customBoolean = false;
         if (isInit)
         {
+            // A custom item from an earlier call is removed before the new one is added.
+            for (int i = listItem.Count - 1; i >= itemGenerate; i--)
+            {
+                Destroy(listItem[i]);
+                listItem.RemoveAt(i);
+            }
             for (int i = 0; i < itemGenerate; i++)
             {
                 if (!customBoolean)
@@ -172,11 +185,12 @@ public class SongInfinityScrollView : InfinityScrollView
                         if (i < totalNumberItem)
                         {
                             Debug.LogError("Are you here");
+                            listItem[i].SetActive(false);
                             GameObject item = Instantiate(customItem, content.transform, false);
                             item.name = "RateUs_";
                             item.transform.localScale = Vector3.one;
-                            // Each call appends another instance, so listItem grows past
-                            // itemGenerate.
+                            // The pooled row of this slot is hidden; the custom instance is
+                            // kept past itemGenerate in listItem.
                             listItem.Add(item);
                             Reload(item, i);
                             arrayCurrent[i] = item;

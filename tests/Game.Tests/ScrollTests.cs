@@ -49,6 +49,29 @@ namespace Game.Tests
             Assert.Equal(-750f, Y("VerticleList", "item_5"));
             list.RemoveSkipObject(skip);
             Assert.Equal(-650f, Y("VerticleList", "item_5"));
+
+            // Neighbouring skips 5 and 6: slot 7 on top shows row 5, so the pool starts at row 5.
+            list.InsertSkipObject(new GameObject("Skip5"), 5);
+            list.InsertSkipObject(new GameObject("Skip6"), 6);
+            Play.Do("call Drive Scroll VerticleList 700");
+            Assert.Null(Row("VerticleList", "item_4"));
+            Assert.NotNull(Row("VerticleList", "item_14"));
+        }
+
+        [Fact]
+        public void VerticleScrollSetsUpAgainWithOtherRowCounts()
+        {
+            var list = Runner.Find("VerticleList").GetComponent<InfinityVerticleScroll>();
+            list.totalNumberItem = 4;
+            list.Setup();
+            Assert.False(Row("VerticleList", "item_5").gameObject.activeSelf);
+
+            // A reset pool of 4 views grows to 10 for 300 rows.
+            list.Setup(-1, true);
+            Engine.Step();
+            list.totalNumberItem = 300;
+            list.Setup();
+            Assert.True(Row("VerticleList", "item_9").gameObject.activeSelf);
         }
 
         [Fact]
@@ -59,7 +82,14 @@ namespace Game.Tests
             Assert.Equal(-600f, Y("SongList", "Ad5"));
             Assert.Equal(-650f, Y("SongList", "item_5"));
 
+            // A custom item at slot 3 hides that slot's pooled row until recycling reloads it.
+            Transform pooled = Row("SongList", "item_3");
+            var song = Runner.Find("SongList").GetComponent<SongInfinityScrollView>();
+            song.AddCustomItem(song.prefab, 3);
+            Assert.False(pooled.gameObject.activeSelf);
+
             Play.Do("call Drive Scroll SongList 5000");
+            Assert.True(pooled.gameObject.activeSelf);
             Assert.Equal("row 48", Text("SongList", "item_48"));
             Assert.Equal(-5050f, Y("SongList", "item_48"));
             Assert.Equal("row 59", Text("SongList", "item_59"));
@@ -84,6 +114,11 @@ namespace Game.Tests
             Assert.Equal(-Y("AlphabetList", "Char:P"), Runner.Find("AlphabetListContent").transform.localPosition.y);
 
             Assert.Equal(299, Runner.Find("AlphabetIndex").GetComponent<InfinityScrollViewWithAlphabetScroll>().GetIndexOfCharInListSongData('Q'));
+
+            // Names up to Z and none under "#": no "#" group, and slot 26 is left out.
+            var alphabet = Runner.Find("AlphabetList").GetComponent<InfinityScrollViewAlphabet>();
+            Assert.Equal(new[] { 0, 1, 2 }, alphabet.SetUpAlphabetPosition(new[] { "a song", "b song", "z song" }));
+            Assert.Equal(26, alphabet.listIgnoreAlphabet.Last());
         }
     }
 }
