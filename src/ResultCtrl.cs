@@ -77,6 +77,7 @@ public class ResultCtrl : MonoBehaviour
 
     private long _quantityCurrent, _quantityRaise;
     private Tweener _tweenCurrencyRaise;
+    private Tweener _tweenTapToStart;
 
     private int cooldownDefault = 0, cooldownCurrent = 0;
 
@@ -158,8 +159,9 @@ public class ResultCtrl : MonoBehaviour
         _isContinuing = false;
         btnEndless.SetActive(false);
         // Records the result before either branch, so the game is counted whether or not the
-        // player is offered a continue.
-        var totalStar = PlayerInput.Instance.AddResultGame(false);
+        // player is offered a continue. The continue countdown's timeout comes back here with the
+        // result already recorded.
+        var totalStar = _isShowContinue ? PlayerInput.Instance.data.star : PlayerInput.Instance.AddResultGame(false);
         //Check result
         if (isContinue)
         {
@@ -362,6 +364,7 @@ public class ResultCtrl : MonoBehaviour
             FollowCamera.Instance.TransferBackgroundColor(false, false);
         window.gameObject.SetActive(false);
         _delayShowFail = false;
+        _isShowContinue = false;
         pauseWindow.gameObject.SetActive(false);
         btnPause.gameObject.SetActive(true);
         _isAbleToPause = true;
@@ -386,8 +389,10 @@ public class ResultCtrl : MonoBehaviour
     //Callback khi coi vừa xem xong video
     private void OnCloseVideoReward(RewardVideoResult obj)
     {
-        // Called when the reward video closes. It restarts the countdown from the current fill and
-        // does not refill the bar.
+        // Called when the reward video closes without a reward. The continue is over, so the
+        // countdown restarts from the current fill, without refilling the bar, and its timeout
+        // shows the result.
+        _isContinuing = false;
         CountDownSecond(cooldownDefault, 0);
     }
 
@@ -430,7 +435,9 @@ public class ResultCtrl : MonoBehaviour
             1f));
         startWindow.blocksRaycasts = true;
 
-        lbTapToStart.DOColor(Color.white, 1f).SetLoops(-1, LoopType.Yoyo).Play();
+        // One endless blink for the window's life, started the first time it shows.
+        if (_tweenTapToStart == null)
+            _tweenTapToStart = lbTapToStart.DOColor(Color.white, 1f).SetLoops(-1, LoopType.Yoyo).Play();
         // Play stays paused behind the "tap to start" window until StartGame runs.
         GameManager.Instance.PauseGame();
         btnPause.gameObject.SetActive(false);
@@ -510,7 +517,7 @@ public class ResultCtrl : MonoBehaviour
             _tweenCurrencyRaise = continueCountDownFill.DOFillAmount(0f, currTime).SetEase(Ease.Linear)
                 .OnUpdate(() =>
                     countdownContinue.text =
-                        System.Math.Round(continueCountDownFill.fillAmount * currTime, 0).ToString())
+                        System.Math.Round(continueCountDownFill.fillAmount * cooldownDefault, 0).ToString())
                 .OnComplete(() =>
                 {
                     _tweenCurrencyRaise.Kill();

@@ -94,6 +94,39 @@ namespace Game.Tests
             Assert.True(Saved.ContainsKey(1));
         }
 
+        /// <summary>Taps up to the first star, then lets the runner fall: the continue countdown shows.</summary>
+        static string DieWithStar()
+        {
+            Begin();
+            for (int i = 1; i <= Milestone(1); i++)
+                Tap(i);
+            return Wait(2);
+        }
+
+        [Fact]
+        public void ContinueTimeoutCountsTheGameOnce()
+        {
+            Assert.Contains("Countdown:", DieWithStar());
+            Assert.Contains("CompletePercent", Wait(4));
+            Assert.Equal(1, PlayerDataService.Instance.GetPlayerData().gameData.totalGamePlay);
+        }
+
+        [Fact]
+        public void ContinueVideoClosedWithoutRewardStillTimesOutToResult()
+        {
+            DieWithStar();
+            IronSourceIAgent.SkipNextReward = true;
+            Assert.Contains("CompletePercent", Play.Do("call ResultCtrl ContinueGame", "wait 4", "show"));
+        }
+
+        [Fact]
+        public void ComboShownRightAfterHidingStaysVisible()
+        {
+            Play.Start();
+            Play.Do("example", "call MultiScore setFade false", "wait 0.1", "call MultiScore setFade true", "wait 0.3");
+            Assert.Equal(1f, Runner.Find("MultiScore").GetComponent<effect_MultiScore>().textCompoment.color.a);
+        }
+
         [Fact]
         public void AutoPlayFinishesThenEndlessRunsFasterAndDyingGivesThreeStars()
         {
