@@ -97,12 +97,16 @@ public class DailyReward : MonoBehaviour
   {
     if(PlayerPrefs.HasKey(GameConst.PREFER_DateTimeClose))
     {
-      var i = int.Parse(DateTime.Now.ToString("MMddHHmm"));
-    // One day adds 10000: 03151200 to 03161200 gives exactly 10000, which does not fire, while
-    // 03151200 to 03161300 gives 10100, which does. A month change gives a large jump, e.g.
-    // 03311200 to 04010900 gives 699700. A year change gives a negative value, which also fires.
-    var j = i-PlayerPrefs.GetInt(GameConst.PREFER_DateTimeClose,0);
-     if (j > 10000 || j < 0)
+      var i = PlayerPrefs.GetInt(GameConst.PREFER_DateTimeClose,0);
+    // The stored MMddHHmm has no year: it is taken as the last such time before now, so a month
+    // or year change counts only the time that passed. It fires once more than a whole day passed.
+    var close = new DateTime(DateTime.Now.Year, i / 1000000, 1, i / 100 % 100, i % 100, 0).AddDays(i / 10000 % 100 - 1);
+    if (close > DateTime.Now)
+    {
+      close = close.AddYears(-1);
+    }
+    var j = (int)(DateTime.Now - close).TotalMinutes;
+     if (j > 24 * 60)
     {
       // Runs 1.5 s later. It saves the new close time first so the reward cannot fire twice, then
       // adds the song, refreshes the views and saves.

@@ -121,11 +121,19 @@ public class InfinityScrollView : MonoBehaviour
     }
 
     /// <summary>
-    /// Converts a visual slot to a data index by subtracting skips at or before it, clamped at 0.
+    /// Converts a visual slot to a data index by subtracting skips whose slot (index plus the skips
+    /// before it) is at or before it, clamped at 0.
     /// </summary>
     public virtual int GetIndexRejectSkip(int index)
     {
-        int targetIndex = index - GetSkipItemCount(index);
+        int targetIndex = index;
+        for (int i = 0; i < list_skip_Index.Count; i++)
+        {
+            if (list_skip_Index[i] + i <= index)
+            {
+                targetIndex--;
+            }
+        }
         return targetIndex < 0 ? 0 : targetIndex;
     }
 

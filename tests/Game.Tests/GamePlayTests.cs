@@ -112,6 +112,13 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void SkipTakesOneSecondOffTheContinueCountdown()
+        {
+            DieWithStar();
+            Assert.Contains("Countdown: 1\n", Play.Do("call ResultCtrl SkipContinue", "wait 0.2", "show"));
+        }
+
+        [Fact]
         public void ContinueVideoClosedWithoutRewardStillTimesOutToResult()
         {
             DieWithStar();

@@ -94,6 +94,12 @@ namespace Game.Tests
             Assert.Equal(-5050f, Y("SongList", "item_48"));
             Assert.Equal("row 59", Text("SongList", "item_59"));
             Assert.Null(Row("SongList", "item_11"));
+
+            // Neighbouring custom items 5 and 6: slot 6 on top shows row 5, so the pool starts at row 5.
+            song.list_skip_Index[1] = 6;
+            Play.Do("call Drive Scroll SongList 600");
+            Assert.Null(Row("SongList", "item_4"));
+            Assert.NotNull(Row("SongList", "item_16"));
         }
 
         [Fact]
