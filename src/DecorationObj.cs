@@ -84,7 +84,7 @@ public class DecorationObj : MonoBehaviour
         {
             if (decoSpriteHolder.Length > 0)
             {
-                decorationSprite.sprite = decoSpriteHolder[Random.Range(0, decoSpriteHolder.Length - 1)];
+                decorationSprite.sprite = decoSpriteHolder[Random.Range(0, decoSpriteHolder.Length)];
             }
         }
 

@@ -252,9 +252,13 @@ public class EffectController : SingletonMono<EffectController>
     }
     void EffectPerfectTap(Vector3 pos, Sequence sequence)
     {
-        // Returns null when every perfect effect is active, so a fast streak needs enough pooled
-        // copies.
+        // When every perfect effect is active, a fast streak adds one more copy to the pool.
         GameObject temp = GetPoolIndex(poolEffect0);
+        if (temp == null)
+        {
+            temp = Instantiate(Effects[0], posEffects[0]);
+            poolEffect0.Add(temp);
+        }
         temp.SetActive(true);
         // Colour climbs with combo from white at 1 to 2 up to magenta at 6; 7 or more uses the
         // extra flag of changeColor.

@@ -172,7 +172,7 @@ public class LineObj : MonoBehaviour
             if(lineType < lastShadowLine.lineType)
             {
                 SetHeadSprite(true, false);
-            } else if (lineType == lastShadowLine.lineType)
+            } else if (lineType > lastShadowLine.lineType)
             {
                 SetHeadSprite(true, true);
             }
@@ -242,7 +242,8 @@ public class LineObj : MonoBehaviour
     }
 
     /// <summary>
-    /// Runs at most once per run; later calls return at once. Only NORMAL runs get an end cap.
+    /// Runs at most once per run; later calls return at once. Only NORMAL runs get an end cap; with
+    /// no next segment the run ends with a full cap.
     /// </summary>
     public void EndThisLine(LineInfo nextLineInfo)
     {
@@ -255,7 +256,7 @@ public class LineObj : MonoBehaviour
 
         if (lineType == LineType.NORMAL)
         {
-            if (nextLineInfo.type == LineType.BRIDGE) //normal
+            if (nextLineInfo != null && nextLineInfo.type == LineType.BRIDGE) //normal
             {
                 SetHeadSprite(false, false);
             } else //line converting

@@ -597,9 +597,8 @@ public class RoadManager : MoreMountains.Tools.Singleton<RoadManager>
         }
 
         int lastIndex = respawnIndex;
-        // Walks forwards the same way; this only ends when a new point falls out of sight, so the
-        // data must extend past playerSight from the respawn point.
-        while (true)
+        // Walks forwards the same way, until a new point falls out of sight or the data runs out.
+        while (lastIndex < RoadPoint.pointDatas.Count)
         {
             if (!IsThisPointAlreadyCreated(RoadPoint.pointDatas[lastIndex]))
             {
@@ -617,7 +616,7 @@ public class RoadManager : MoreMountains.Tools.Singleton<RoadManager>
         yield return null;
         // Lines and decorations are rebuilt in path order, from the earliest added point (clamped
         // to 0) to the last.
-        for (int i = firstIndex <= 0 ? 0 : firstIndex; i <= lastIndex; i++)
+        for (int i = firstIndex <= 0 ? 0 : firstIndex; i <= lastIndex && i < RoadPoint.pointDatas.Count; i++)
         {
             AddLine(RoadPoint.pointDatas[i]);
             DecorationManager.instance.CheckToShowDecoAt(RoadPoint.pointDatas[i]);

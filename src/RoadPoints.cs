@@ -50,17 +50,18 @@ public class RoadPoints
 
     public Vector2 GetNextPointDirection(int index)
     {
-        // The last point has no successor, so its own stored direction is used instead.
-        if (index + 1 >= pointDatas.Count) { return pointDatas[index].direction; }
+        // The last point has no successor, so its own stored direction is used instead, also for
+        // an index past the end.
+        if (index + 1 >= pointDatas.Count) { return pointDatas[Mathf.Min(index, LastIndex)].direction; }
         return (pointDatas[index + 1].position - pointDatas[index].position).normalized;
     }
     public bool CheckIsJumpNextPoint(int index)
     {
-        if (pointDatas[index].type == PointType.MILESTONE)
-            return pointDatas[index].directionType == PointDirectionType.JUMP;
-
         if (index >= pointDatas.Count)
             return false;
+
+        if (pointDatas[index].type == PointType.MILESTONE)
+            return pointDatas[index].directionType == PointDirectionType.JUMP;
 
         return pointDatas[index].directionType == PointDirectionType.JUMP;
     }

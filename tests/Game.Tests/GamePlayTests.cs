@@ -184,5 +184,41 @@ namespace Game.Tests
             Assert.Contains("TapToStart", screen);
             Assert.DoesNotContain("PauseTitle", screen);
         }
+
+        [Fact]
+        public void NinePerfectTapsInOneFrameEachShowTheirEffect()
+        {
+            Begin();
+            Tap(1);
+            for (int i = 0; i < 8; i++)
+                TouchScript.Gestures.PressGesture.RaisePressed();
+            Assert.Contains("PERFECT! x9", Wait(0.1f));
+        }
+
+        [Fact]
+        public void DoubleTapOnTheLastPointFinishesTheSong()
+        {
+            Begin();
+            for (int i = 1; i < Points.Count - 1; i++)
+                Tap(i);
+            Assert.Contains("PERFECT!", Tap(Points.Count - 1, -0.08f));
+            Play.Do("tap");
+            Assert.Contains("CrownText: CROWN", Wait(2));
+        }
+
+        [Fact]
+        public void BridgeGetsAHeadCapWhereItJoinsTheRoad()
+        {
+            Play.Start();
+            MainGameManager.Instance.isAuto = true;
+            Play.Do("call songItem_1 OnClicked", "wait 3", "call ResultCtrl StartGame", "wait 12");
+            var holder = RoadManager.Instance.lineObjHolder;
+            var bridges = new List<LineObj>();
+            for (int i = 0; i < holder.childCount; i++)
+                if (holder.GetChild(i).gameObject.activeSelf && holder.GetChild(i).GetComponent<LineObj>().lineType == LineType.BRIDGE)
+                    bridges.Add(holder.GetChild(i).GetComponent<LineObj>());
+            Assert.NotEmpty(bridges);
+            Assert.All(bridges, b => Assert.Equal(b.info.fullHeadSprite, b.headSprite.sprite));
+        }
     }
 }
