@@ -234,8 +234,9 @@ public class PlayerInput : MoreMountains.Tools.Singleton<PlayerInput>
         // The assist only runs in easy songs, on a turn that is not a jump, when the tap matches
         // the reached point, at normal pitch, and when the rating is not Perfect. It then glides
         // the runner linearly to the next point, timed to that point's appearance in the audio,
-        // plus 0.05 s.
-        if (isHelp && !isJump && pointIndex == reachedPointIndex && RoadManager.Instance.pitchRate == 1 && scoreIndex != scoreText.Perfect)
+        // plus 0.05 s. The last point has no next point to glide to.
+        if (isHelp && !isJump && pointIndex == reachedPointIndex && RoadManager.Instance.pitchRate == 1 && scoreIndex != scoreText.Perfect
+            && reachedPointIndex + 1 < RoadManager.Instance.RoadPoint.pointDatas.Count)
         {
             int index2 = (int)direction.y;
             isTurn = index2 > 0;

@@ -235,14 +235,28 @@ namespace Game.Tests
             Assert.Contains("PERFECT! x9", Wait(0.1f));
         }
 
-        [Fact]
-        public void DoubleTapOnTheLastPointFinishesTheSong()
+        /// <summary>Song 0 tapped on the beat up to its last point, which is tapped late seconds after its beat.</summary>
+        static string TapToLastPoint(float late)
         {
             Begin();
             for (int i = 1; i < Points.Count - 1; i++)
                 Tap(i);
-            Assert.Contains("PERFECT!", Tap(Points.Count - 1, -0.08f));
+            return Tap(Points.Count - 1, late);
+        }
+
+        [Fact]
+        public void DoubleTapOnTheLastPointFinishesTheSong()
+        {
+            Assert.Contains("PERFECT!", TapToLastPoint(-0.08f));
             Play.Do("tap");
+            Assert.Contains("CrownText: CROWN", Wait(2));
+        }
+
+        [Fact]
+        public void EarlyTapOnTheLastPointOfAnEasySongFinishesIt()
+        {
+            // A Bad tap in an easy song starts the assist glide, which has no next point here.
+            Assert.Contains("BAD!", TapToLastPoint(-0.2f));
             Assert.Contains("CrownText: CROWN", Wait(2));
         }
 
@@ -260,5 +274,6 @@ namespace Game.Tests
             Assert.NotEmpty(bridges);
             Assert.All(bridges, b => Assert.Equal(b.info.fullHeadSprite, b.headSprite.sprite));
         }
+
     }
 }
