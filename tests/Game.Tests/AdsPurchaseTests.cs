@@ -94,7 +94,11 @@ namespace Game.Tests
             Play.Do("call " + Shop + " OnRemoveAdsClicked", "call " + Shop + " On24HourFreeLifesClicked", "wait 1");
             Assert.True(Data.isPremiumGame && PlayerDataService.Instance.IsHaveInfinityLife());
             Assert.False(AdsService.Instance.isCanShowAds);
-            Assert.False(Interactable("btnRemoveAds") || Interactable("btnBuyInfinityHeart"));
+            Assert.False(Interactable("btnRemoveAds") || Interactable("btnBuyInfinityHeart") || Interactable("btnBuy50Hearts"));
+            // Two days later the unlimited lives are over, and the shop offers lives again.
+            Data.last24HourFreeLifeActive -= 2 * 24 * 3600;
+            Play.Do("call " + Shop + " SetUpUI");
+            Assert.True(Interactable("btnBuyInfinityHeart") && Interactable("btnBuy50Hearts") && Interactable("btnGet1Heart"));
             Play.Do("call HUD OnShowCharacterlayer", "wait 1", "call CharacterItemBuy(Clone) OnBuyItem", "wait 1");
             Assert.True(Data.isBuyPackage);
             Assert.True(Data.IAPLTV > 3.9f);
@@ -140,6 +144,23 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ContinueTimeoutCountsTheGameOnce()
+        {
+            Play.Start();
+            Assert.Contains("Countdown:", DieWithStar());
+            Assert.Contains("CompletePercent", Play.Do("wait 4", "show"));
+            Assert.Equal(1, Data.gameData.totalGamePlay);
+        }
+
+        [Fact]
+        public void SkipTakesOneSecondOffTheContinueCountdown()
+        {
+            Play.Start();
+            DieWithStar();
+            Assert.Contains("Countdown: 2\n", Play.Do("call ResultCtrl SkipContinue", "wait 0.2", "show"));
+        }
+
+        [Fact]
         public void ContinueClosedWithoutRewardRestartsCountdown()
         {
             Play.Start();
@@ -150,6 +171,8 @@ namespace Game.Tests
             float atClose = fill.fillAmount;
             Assert.Contains("Text: Continue", Play.Do("wait 0.3", "show"));
             Assert.True(fill.fillAmount < atClose);
+            // The countdown that runs on after the video still ends in the result.
+            Assert.Contains("CompletePercent", Play.Do("wait 4", "show"));
         }
 
         [Fact]

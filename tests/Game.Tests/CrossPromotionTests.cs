@@ -32,6 +32,17 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void VideoThatCannotBeCachedPlaysFromItsLink()
+        {
+            var dir = Player("loop", 2);
+            // A folder where the cached video goes makes its write fail.
+            Directory.CreateDirectory(Path.Combine(dir, "AmaCross", "video.mp4"));
+            Runner.Start(dir);
+            Play.Do("wait 8");
+            Assert.NotNull(Runner.Find("VideoImage").GetComponent<RawImage>().texture);
+        }
+
+        [Fact]
         public void ImpressionAndInstallAreReportedOnce()
         {
             var dir = Player("loop", 2);

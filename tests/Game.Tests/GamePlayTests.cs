@@ -94,44 +94,16 @@ namespace Game.Tests
             Assert.True(Saved.ContainsKey(1));
         }
 
-        /// <summary>Taps up to the first star, then lets the runner fall: the continue countdown shows.</summary>
-        static string DieWithStar()
-        {
-            Begin();
-            for (int i = 1; i <= Milestone(1); i++)
-                Tap(i);
-            return Wait(2);
-        }
-
         [Fact]
-        public void ContinueTimeoutCountsTheGameOnce()
-        {
-            Assert.Contains("Countdown:", DieWithStar());
-            Assert.Contains("CompletePercent", Wait(4));
-            Assert.Equal(1, PlayerDataService.Instance.GetPlayerData().gameData.totalGamePlay);
-        }
-
-        [Fact]
-        public void SkipTakesOneSecondOffTheContinueCountdown()
-        {
-            DieWithStar();
-            Assert.Contains("Countdown: 1\n", Play.Do("call ResultCtrl SkipContinue", "wait 0.2", "show"));
-        }
-
-        [Fact]
-        public void ContinueVideoClosedWithoutRewardStillTimesOutToResult()
-        {
-            DieWithStar();
-            IronSourceIAgent.SkipNextReward = true;
-            Assert.Contains("CompletePercent", Play.Do("call ResultCtrl ContinueGame", "wait 4", "show"));
-        }
-
-        [Fact]
-        public void ComboShownRightAfterHidingStaysVisible()
+        public void ComboEffectIsNotCutByItsEarlierTweens()
         {
             Play.Start();
             Play.Do("example", "call MultiScore setFade false", "wait 0.1", "call MultiScore setFade true", "wait 0.3");
-            Assert.Equal(1f, Runner.Find("MultiScore").GetComponent<effect_MultiScore>().textCompoment.color.a);
+            var combo = Runner.Find("MultiScore").GetComponent<effect_MultiScore>();
+            Assert.Equal(1f, combo.textCompoment.color.a);
+            // A second pop 0.15 s into the first runs on when the first would have ended.
+            Play.Do("call MultiScore AddCombo", "wait 0.15", "call MultiScore AddCombo", "wait 0.08");
+            Assert.True(combo.transform.localScale.x > 1.2f);
         }
 
         [Fact]

@@ -87,6 +87,10 @@ namespace Game.Tests
             var song = Runner.Find("SongList").GetComponent<SongInfinityScrollView>();
             song.AddCustomItem(song.prefab, 3);
             Assert.False(pooled.gameObject.activeSelf);
+            // A second call replaces the first custom item.
+            song.AddCustomItem(song.prefab, 3);
+            Play.Do("wait 0.1");
+            Assert.Equal(15, Runner.Find("SongListContent").transform.childCount);
 
             Play.Do("call Drive Scroll SongList 5000");
             Assert.True(pooled.gameObject.activeSelf);

@@ -52,6 +52,8 @@ namespace Game.Tests
             Assert.Equal(new[] { "status_play", "status_trial", "status_lock" }, new[] { Status(0), Status(1), Status(2) });
             Assert.Contains("lbLife: 10", screen);
             Assert.DoesNotContain("lbLifeCountDown", screen);
+            // One unlocked song: the list stays at its top.
+            Assert.Equal(0f, SelectSongSceneCtrl.Instance.contentParent.anchoredPosition.y);
         }
 
         [Fact]
