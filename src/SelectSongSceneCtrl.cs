@@ -98,8 +98,8 @@ public class SelectSongSceneCtrl : SingletonMono<SelectSongSceneCtrl>
         public void SetUpSongScrollView(bool isHighlightSnap = false)
     {
         var config_song_data = Singleton<ConfigManager>.Instance.configSongData;
-            int num = Singleton<PlayerDataService>.Instance.GetPlayerData().gameData.songDic.Count;
-            lbSongObtain.text = $"Song Unlocked {num}/{config_song_data.count}";
+            int unlockedSongCount = Singleton<PlayerDataService>.Instance.GetPlayerData().gameData.songDic.Count;
+            lbSongObtain.text = $"Song Unlocked {unlockedSongCount}/{config_song_data.count}";
 
         // Item i is reloaded with song index i, so listSongItem must hold one item per configured
         // song.
