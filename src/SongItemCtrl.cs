@@ -185,21 +185,21 @@ public class SongItemCtrl : InfinityBaseDragItem
     {
         // The notice describes the previous entry, so currentIndex must be at least 1. Its stars
         // count as 0 while that song is locked.
-        ConfigSongItem temp = Singleton<ConfigManager>.Instance.configSongData.GetSongData()[currentIndex - 1];
+        ConfigSongItem previousSong = Singleton<ConfigManager>.Instance.configSongData.GetSongData()[currentIndex - 1];
 
-        string name = temp.songName;
-        int bgIndex = temp.bgID >= backgrounds.Length ? 0 : temp.bgID;
-        bool isUnlockSong = Singleton<PlayerDataService>.Instance.CheckSongUnlockById(temp.id);
-        int star = !isUnlockSong ? 0 : Singleton<PlayerDataService>.Instance.GetPlayerData().gameData.songDic[temp.id];
+        string name = previousSong.songName;
+        int bgIndex = previousSong.bgID >= backgrounds.Length ? 0 : previousSong.bgID;
+        bool isUnlockSong = Singleton<PlayerDataService>.Instance.CheckSongUnlockById(previousSong.id);
+        int star = !isUnlockSong ? 0 : Singleton<PlayerDataService>.Instance.GetPlayerData().gameData.songDic[previousSong.id];
 
         //show notice
-        MoreMountains.Tools.PersistentSingleton<HUDSceneCtrl>.Instance.OnShowNoticeUnlock(name, backgrounds[bgIndex], isUnlockSong, star, temp.id + 1);
+        MoreMountains.Tools.PersistentSingleton<HUDSceneCtrl>.Instance.OnShowNoticeUnlock(name, backgrounds[bgIndex], isUnlockSong, star, previousSong.id + 1);
     }
 	public void UnlockADayByAds()
     {
-        ConfigSongItem temp = Singleton<ConfigManager>.Instance.configSongData.GetSongData()[currentIndex - 1];
-        MoreMountains.Tools.PersistentSingleton<HUDSceneCtrl>.Instance.SetupPreviousSong(temp.id);
-        MoreMountains.Tools.PersistentSingleton<HUDSceneCtrl>.Instance.ShowMessage(string.Format(SingletonMono<CyraraLocalization>.instance.GetString(206), temp.songName), true);
+        ConfigSongItem previousSong = Singleton<ConfigManager>.Instance.configSongData.GetSongData()[currentIndex - 1];
+        MoreMountains.Tools.PersistentSingleton<HUDSceneCtrl>.Instance.SetupPreviousSong(previousSong.id);
+        MoreMountains.Tools.PersistentSingleton<HUDSceneCtrl>.Instance.ShowMessage(string.Format(SingletonMono<CyraraLocalization>.instance.GetString(206), previousSong.songName), true);
     }
 
     public void CheckSongStartAnalytic()
@@ -221,15 +221,15 @@ public class SongItemCtrl : InfinityBaseDragItem
 
     public void OnClickNotice()
     {
-        ConfigSongItem temp = Singleton<ConfigManager>.Instance.configSongData.GetSongData()[currentIndex -1];
+        ConfigSongItem previousSong = Singleton<ConfigManager>.Instance.configSongData.GetSongData()[currentIndex -1];
 
-        string name =  temp.songName;
-        int bgIndex = temp.bgID >= backgrounds.Length ? 0 : temp.bgID;
-        bool isUnlockSong = Singleton<PlayerDataService>.Instance.CheckSongUnlockById(temp.id);
-        int star = !isUnlockSong ? 0 : Singleton<PlayerDataService>.Instance.GetPlayerData().gameData.songDic[temp.id];
+        string name =  previousSong.songName;
+        int bgIndex = previousSong.bgID >= backgrounds.Length ? 0 : previousSong.bgID;
+        bool isUnlockSong = Singleton<PlayerDataService>.Instance.CheckSongUnlockById(previousSong.id);
+        int star = !isUnlockSong ? 0 : Singleton<PlayerDataService>.Instance.GetPlayerData().gameData.songDic[previousSong.id];
 
         //show notice
-        MoreMountains.Tools.PersistentSingleton<HUDSceneCtrl>.Instance.OnShowNoticeUnlock(name, backgrounds[bgIndex], isUnlockSong, star, temp.id + 1);
+        MoreMountains.Tools.PersistentSingleton<HUDSceneCtrl>.Instance.OnShowNoticeUnlock(name, backgrounds[bgIndex], isUnlockSong, star, previousSong.id + 1);
     }
 #endregion
 
