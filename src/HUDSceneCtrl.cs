@@ -385,7 +385,7 @@ public class HUDSceneCtrl : MoreMountains.Tools.PersistentSingleton<HUDSceneCtrl
         // included in what gets written.
         Singleton<PlayerDataService>.instance.SavePlayerData();
     }
-    public void OnWatchVideoFinish(TypeReward obj)
+    public void OnWatchVideoFinish(TypeReward rewardType)
     {
         // tryThisSong selects whether a finished rewarded video plays the trial song. Other reward
         // types pass through here and are ignored when it is false.

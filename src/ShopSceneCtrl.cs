@@ -47,7 +47,7 @@ public class ShopSceneCtrl : MonoBehaviour
     /// Any finished rewarded video grants one life, whatever reward type is passed, then the
     /// buttons are refreshed.
     /// </summary>
-    private void OnWatchVideoFinish(Evvezo.Utils.TypeReward obj)
+    private void OnWatchVideoFinish(Evvezo.Utils.TypeReward rewardType)
     {
         Evvezo.Utils.Singleton<PlayerDataService>.instance.AddLive(1, true);
         SetUpUI();
