@@ -106,8 +106,8 @@ public class HUDSceneCtrl : MoreMountains.Tools.PersistentSingleton<HUDSceneCtrl
 
         // Integer division splits the elapsed time into whole refills and a remainder. With a
         // refill period of 600 and 1450 seconds elapsed, lifeAdd is 2 and cooling is 250.
-        int lifeAdd = second / (int)SingletonMono<MainGameManager>.instance.mainGameConfigs.PLAYER_REFILL_LIFE_SECOND;
-        int cooling = second - lifeAdd * (int)SingletonMono<MainGameManager>.instance.mainGameConfigs.PLAYER_REFILL_LIFE_SECOND;
+        int lifeAdd = second / SingletonMono<MainGameManager>.instance.mainGameConfigs.PLAYER_REFILL_LIFE_SECOND;
+        int cooling = second - lifeAdd * SingletonMono<MainGameManager>.instance.mainGameConfigs.PLAYER_REFILL_LIFE_SECOND;
         AddPlayerLife(lifeAdd, cooling);
     }
 
@@ -117,7 +117,7 @@ public class HUDSceneCtrl : MoreMountains.Tools.PersistentSingleton<HUDSceneCtrl
 
         // The remainder is time already spent toward the next life, so the countdown starts from
         // what is left. In the example above it starts at 350 seconds.
-        int totalSecond = (int)SingletonMono<MainGameManager>.instance.mainGameConfigs.PLAYER_REFILL_LIFE_SECOND - coolingSecond;
+        int totalSecond = SingletonMono<MainGameManager>.instance.mainGameConfigs.PLAYER_REFILL_LIFE_SECOND - coolingSecond;
         if (Singleton<PlayerDataService>.instance.GetPlayerData().live < SingletonMono<MainGameManager>.instance.mainGameConfigs.PLAYER_MAX_LIFE)
         {
             // The countdown coroutine is started by its string name, so StopCoroutine with the
