@@ -215,11 +215,11 @@ public class InfinityScrollViewAlphabet : InfinityScrollView
 
         // skipNumber - 1 = luc dau sang 0, mot doan tu charheight toi charheight * skipNumber
         // mot doan tu itemSize * localPosititon  toi itemSize * location + itemSize
-        var ok = -(itemSize) * localPosition - itemSize / 2 - skipNumber * characterHeight;
+        var itemY = -(itemSize) * localPosition - itemSize / 2 - skipNumber * characterHeight;
 
         if (type == InfinityScrollTypeDefine.VerticalDirection)
         {
-            obj.transform.localPosition = new Vector3(obj.transform.localPosition.x, ok, obj.transform.localPosition.z);
+            obj.transform.localPosition = new Vector3(obj.transform.localPosition.x, itemY, obj.transform.localPosition.z);
         }
         else
         {           
@@ -306,7 +306,7 @@ public class InfinityScrollViewAlphabet : InfinityScrollView
         listIgnoreAlphabet.Clear();
 
         int totalCount = alphabetSortedList.Length;
-        int flag = 0;
+        int nextGroupStart = 0;
 
         List<int> list_Skip_IndexTemp = new List<int>();
         // Each letter found appends the index where the next group starts, so the seed 0 is the
@@ -318,7 +318,7 @@ public class InfinityScrollViewAlphabet : InfinityScrollView
         {
             isNeedAlphabet = false;
             // Ignore for first element
-            for (int j = flag; j < totalCount; j++)
+            for (int j = nextGroupStart; j < totalCount; j++)
             {
 
                 // Entries are upper-cased in place, so the caller's array is changed.
@@ -332,7 +332,7 @@ public class InfinityScrollViewAlphabet : InfinityScrollView
                     && (i == 'Z' ? alphabetSortedList[j][0] == 'Z' : alphabetSortedList[j].Substring(0, 1).CompareTo(nextChar + string.Empty) == -1))
                 {
                     isNeedAlphabet = true;
-                    flag++;
+                    nextGroupStart++;
                 }
                 else
                 {
@@ -343,7 +343,7 @@ public class InfinityScrollViewAlphabet : InfinityScrollView
 
             if (isNeedAlphabet)
             {
-                list_Skip_IndexTemp.Add(flag);
+                list_Skip_IndexTemp.Add(nextGroupStart);
                 charList.Add(i.ToString());
             } else
             {
@@ -355,13 +355,13 @@ public class InfinityScrollViewAlphabet : InfinityScrollView
       
         // OTHER
         isNeedAlphabet = false;
-        for (int i = flag; i < totalCount; i++)
+        for (int i = nextGroupStart; i < totalCount; i++)
         {
             alphabetSortedList[i] = alphabetSortedList[i].ToUpper();
             if (alphabetSortedList[i][0] < 'A' || alphabetSortedList[i][0] > 'Z')
             {
                 isNeedAlphabet = true;
-                flag++;
+                nextGroupStart++;
             }
             else
             {
@@ -370,7 +370,7 @@ public class InfinityScrollViewAlphabet : InfinityScrollView
         }
         if (isNeedAlphabet)
         {
-            list_Skip_IndexTemp.Add(flag);
+            list_Skip_IndexTemp.Add(nextGroupStart);
             charList.Add("#");
         }
         else
