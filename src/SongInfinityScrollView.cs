@@ -17,7 +17,7 @@ public class SongInfinityScrollView : InfinityScrollView
         {
             // Example: 20 rows of 100 plus 2 skip items of 150 gives 2000 + 300 = 2300.
             int contentSize = totalNumberItem * itemSize + list_skip_Index.Count * skipItemSize;
-            float spark = 0;
+            float snapSpace = 0;
             if (!enableSnap)
             {
                 topBlankItem = 0;
@@ -35,9 +35,9 @@ public class SongInfinityScrollView : InfinityScrollView
             {
                 // Snap adds one viewport minus one row, e.g. 800 - 100 = 700, so the last row can
                 // still scroll to the top.
-                spark = GetComponent<RectTransform>().GetHeight() - itemSize;
+                snapSpace = GetComponent<RectTransform>().GetHeight() - itemSize;
             }
-            contentHeight = contentSize + spark;
+            contentHeight = contentSize + snapSpace;
             content.SetHeight(contentHeight);
         }
         else
@@ -115,10 +115,10 @@ public class SongInfinityScrollView : InfinityScrollView
                         plusCount--;
                     // Example: index 5, rows of 100, skip size 150, plusCount 1 gives y = -(500 +
                     // 150) = -650.
-                    float s = (-1 * (index * itemSize + plusCount * skipItemSize));
+                    float skipY = (-1 * (index * itemSize + plusCount * skipItemSize));
                     list_skip_Object[i].transform.SetParent(content.transform, false);
                     if (type == Type.Verticle)
-                        list_skip_Object[i].transform.localPosition = new Vector3(list_skip_Object[i].transform.localPosition.x, s, 0);
+                        list_skip_Object[i].transform.localPosition = new Vector3(list_skip_Object[i].transform.localPosition.x, skipY, 0);
                     else
                         list_skip_Object[i].transform.localPosition = new Vector3((-itemSize * index) - itemSize / 2, list_skip_Object[i].transform.localPosition.y, 0);
 
@@ -148,7 +148,7 @@ public class SongInfinityScrollView : InfinityScrollView
     public void AddCustomItem(GameObject customItem, int Index)
     {
         SkipItemIndex = Index;
-        bool customBoolean = false;
+        bool customSlotReached = false;
         if (isInit)
         {
             // A custom item from an earlier call is removed before the new one is added.
@@ -159,7 +159,7 @@ public class SongInfinityScrollView : InfinityScrollView
             }
             for (int i = 0; i < itemGenerate; i++)
             {
-                if (!customBoolean)
+                if (!customSlotReached)
                 {
                     if (i < totalNumberItem)
                     {
@@ -175,7 +175,7 @@ public class SongInfinityScrollView : InfinityScrollView
                     // With Index 0 this never matches, so no custom item is inserted.
                     if (i == SkipItemIndex - 1)
                     {
-                        customBoolean = true;
+                        customSlotReached = true;
                     }
                 }
                 else
@@ -215,7 +215,7 @@ public class SongInfinityScrollView : InfinityScrollView
 
                         if (i == SkipItemIndex)
                         {
-                            customBoolean = true;
+                            customSlotReached = true;
                         }
                     }
                 }
