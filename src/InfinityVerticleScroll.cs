@@ -63,7 +63,7 @@ public class InfinityVerticleScroll : MonoBehaviour
             GameObject obj = null;
             if(i >= listItem.Count)
             {
-                obj = GameObject.Instantiate(prefab) as GameObject;
+                obj = GameObject.Instantiate(prefab);
                 obj.name = "item_"+i;
                 obj.transform.SetParent(content.transform, false);
                 obj.transform.localScale = Vector3.one;
@@ -239,7 +239,7 @@ public class InfinityVerticleScroll : MonoBehaviour
                 // Scrolled down one row: the view that left the top is moved to the slot
                 // itemGenerate - 1 below the new top.
                 if(newIndex >0) {
-                    GameObject previousItem = arrayCurrent[newIndex-1] as GameObject;
+                    GameObject previousItem = arrayCurrent[newIndex-1];
                     
                     if(previousItem == null) {
                         return;
