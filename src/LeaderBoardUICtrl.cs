@@ -231,10 +231,10 @@ public class LeaderBoardUICtrl : MonoBehaviour
     {
         GetApiLeaderBoard(TypeApiLeaderBoard.GetEachSongRanking);
 
-        SingletonMono<MircoServiceAPI>.Instance.ConvertToObject<LeaderBoardRequest.LoginResponse>(response.DataAsText, (res2, res3) =>
+        SingletonMono<MircoServiceAPI>.Instance.ConvertToObject<LeaderBoardRequest.LoginResponse>(response.DataAsText, (loginResponse, json) =>
         {
             dataLoginResponse = new LeaderBoardRequest.LoginResponse();
-            dataLoginResponse = res2;
+            dataLoginResponse = loginResponse;
 
             nameTMP.text = Singleton<PlayerDataService>.Instance.GetPlayerData().FacebookName;
             nameText.text = Singleton<PlayerDataService>.Instance.GetPlayerData().FacebookName;
@@ -270,10 +270,10 @@ public class LeaderBoardUICtrl : MonoBehaviour
     {
         GetApiLeaderBoard(TypeApiLeaderBoard.GetEachSongRanking);
 
-        SingletonMono<MircoServiceAPI>.Instance.ConvertToObject<LeaderBoardRequest.LoginResponse>(response.DataAsText, (res2, res3) =>
+        SingletonMono<MircoServiceAPI>.Instance.ConvertToObject<LeaderBoardRequest.LoginResponse>(response.DataAsText, (updateResponse, json) =>
         {
             dataLoginResponse = new LeaderBoardRequest.LoginResponse();
-            dataLoginResponse = res2;
+            dataLoginResponse = updateResponse;
 
             nameTMP.text = Singleton<PlayerDataService>.Instance.GetPlayerData().FacebookName;
             nameText.text = Singleton<PlayerDataService>.Instance.GetPlayerData().FacebookName;
@@ -302,9 +302,9 @@ public class LeaderBoardUICtrl : MonoBehaviour
     /// </summary>
     private void OnCompleteEachSong(HTTPResponse response)
     {
-        SingletonMono<MircoServiceAPI>.Instance.ConvertToObject<LeaderBoardRequest.DataEachSongResponse>(response.DataAsText, (res2, res3) =>
+        SingletonMono<MircoServiceAPI>.Instance.ConvertToObject<LeaderBoardRequest.DataEachSongResponse>(response.DataAsText, (eachSongResponse, json) =>
         {
-            dataEachSongResponse = res2;
+            dataEachSongResponse = eachSongResponse;
 
             // Shown first as a fallback. GenerationItem replaces it if the player appears in
             // either list.
