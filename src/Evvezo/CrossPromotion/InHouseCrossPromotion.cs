@@ -456,9 +456,9 @@ namespace Evvezo.CrossPromotion
                 localURL,
                 inHouseAdsData.screen_ratio,
                 inHouseAdsData.loop_video,
-                delegate(bool res2)
+                delegate(bool isPrepared)
                 {
-                    if (res2)
+                    if (isPrepared)
                     {
                         isLoadVideoCrossSuccess = true;
                         if (panelCR.activeSelf)
@@ -674,14 +674,14 @@ namespace Evvezo.CrossPromotion
                             {
                                 try
                                 {
-                                    var adss = JsonReader.Deserialize<DataInstalledResponse>(resultCallback.text);
-                                    AppInstalledList = adss.dataReturn;
+                                    var response = JsonReader.Deserialize<DataInstalledResponse>(resultCallback.text);
+                                    AppInstalledList = response.dataReturn;
                                     if (AppInstalledList == null)
                                     {
                                         AppInstalledList = new List<string>();
                                     }
 
-                                    if (adss.resultCode == 200)
+                                    if (response.resultCode == 200)
                                     {
                                         PlayerPrefs.SetInt(PREF_AMA_INITIAL, 1);
                                     }
