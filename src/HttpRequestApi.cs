@@ -15,7 +15,7 @@ public class HttpRequestApi : MonoBehaviour
     {
         fsData fsData;
         FileUtilities.JSONSerializer.TrySerialize<DataMicroservice<T>>(data, out fsData);
-        string jSONString = fsData.ToString();
+        string json = fsData.ToString();
 
         // BestHTTP calls this once, when the request reaches a final state.
         var request = new HTTPRequest(new Uri(url), HTTPMethods.Post, delegate(HTTPRequest req, HTTPResponse resp)
@@ -64,7 +64,7 @@ public class HttpRequestApi : MonoBehaviour
         });
 
         request.SetHeader("Content-Type", "application/json; charset=UTF-8");
-        request.RawData = Encoding.UTF8.GetBytes(jSONString);
+        request.RawData = Encoding.UTF8.GetBytes(json);
         request.Send();
     }
 
