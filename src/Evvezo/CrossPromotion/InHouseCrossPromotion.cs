@@ -596,15 +596,13 @@ namespace Evvezo.CrossPromotion
 
         private string GetFileCache(string link)
         {
-            string urlFile = "AmaCross/" + Path.GetFileNameWithoutExtension(link) + "_" + System.BitConverter.ToString(
+            return "AmaCross/" + Path.GetFileNameWithoutExtension(link) + "_" + System.BitConverter.ToString(
                 System.Security.Cryptography.MD5.Create().ComputeHash(System.Text.Encoding.UTF8.GetBytes(link))).Replace("-", "") + ".jpg";
-            return urlFile;
         }
 
         private string GetFileCacheVideo()
         {
-            string urlFile = "AmaCross/video.mp4";
-            return urlFile;
+            return "AmaCross/video.mp4";
         }
 
         private void ShowLog(string msg)
