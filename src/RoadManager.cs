@@ -157,8 +157,8 @@ public class RoadManager : MoreMountains.Tools.Singleton<RoadManager>
                 // one.
                 if (dis == 0) continue;
             }
-            var ataData = new RoadPointData();
-            ataData.timeAppear = data[i].timeAppear;
+            var pointData = new RoadPointData();
+            pointData.timeAppear = data[i].timeAppear;
             var rotate = 0;
             // After a milestone or a jump, and on each milestone note, the path must turn left or
             // right (±1), never go straight, and the landing is counted in onLandCount.
@@ -262,48 +262,48 @@ public class RoadManager : MoreMountains.Tools.Singleton<RoadManager>
             // their own turn type and heading.
             if (milestoneIndex.Contains(i))
             {
-                ataData.type = PointType.MILESTONE;
-                ataData.star = milestoneIndex.IndexOf(i) + 1;
+                pointData.type = PointType.MILESTONE;
+                pointData.star = milestoneIndex.IndexOf(i) + 1;
                 switch (rotate)
                 {
                     case -90:
-                        ataData.directionType = PointDirectionType.RIGHT;
+                        pointData.directionType = PointDirectionType.RIGHT;
                         break;
                     case 90:
-                        ataData.directionType = PointDirectionType.LEFT;
+                        pointData.directionType = PointDirectionType.LEFT;
                         break;
                     case 0:
-                        ataData.directionType = PointDirectionType.JUMP;
+                        pointData.directionType = PointDirectionType.JUMP;
                         break;
                     default:
-                        ataData.directionType = PointDirectionType.NONE;
+                        pointData.directionType = PointDirectionType.NONE;
                         break;
                 }
 
-                ataData.direction = direction;
+                pointData.direction = direction;
             }
 
             // Positions build up from the last point along the current heading, e.g. a 0.5 s gap
             // at runSpeed 10 moves 5 units.
-            ataData.position = RoadPoint.LastPoint + dis * direction;
+            pointData.position = RoadPoint.LastPoint + dis * direction;
             if (RoadPoint.lastData != null)
             {
-                ataData.lines = new List<LineInfo>(3);
+                pointData.lines = new List<LineInfo>(3);
                 // A point reached by a jump gets only the landing part of the line; the last note
                 // gets the end style.
                 if (RoadPoint.lastData.directionType == PointDirectionType.JUMP)
-                    ataData.lines.AddRange(GetLineinJump(RoadPoint.lastData, ataData));
+                    pointData.lines.AddRange(GetLineinJump(RoadPoint.lastData, pointData));
                 else if (i == data.Count - 1)
                 {
-                    ataData.lines.AddRange(GetLineList(RoadPoint.lastData, ataData, true));
+                    pointData.lines.AddRange(GetLineList(RoadPoint.lastData, pointData, true));
                 }
                 else
                 {
-                    ataData.lines.AddRange(GetLineList(RoadPoint.lastData, ataData));
+                    pointData.lines.AddRange(GetLineList(RoadPoint.lastData, pointData));
                 }
             }
 
-            RoadPoint.AddPointData(ataData, i);
+            RoadPoint.AddPointData(pointData, i);
         }
         
         InitState = 1;
@@ -330,11 +330,11 @@ public class RoadManager : MoreMountains.Tools.Singleton<RoadManager>
     /// <summary>
     /// True when value appears in onCameraRotate at any slot other than the given one.
     /// </summary>
-    private bool checkRotate(int value, int array)
+    private bool checkRotate(int value, int ignoredSlot)
     {
         for (int i = 0; i < onCameraRotate.Length; i++)
         {
-           if(array == i)continue;
+           if(ignoredSlot == i)continue;
             if (value == onCameraRotate[i])
             {
                 return true;
