@@ -126,8 +126,8 @@ public class PlayerController : MonoBehaviour
     {
         // The skin comes from randomCharacter's index into characterUnclock, so that index must be
         // within the list.
-        int random = PlayerDataService.Instance.GetPlayerData().randomCharacter();
-        playAnimation.skeleton.SetSkin(SingletonMono<MainGameManager>.Instance.mainGameConfigs.characterUnclock[random]
+        int characterIndex = PlayerDataService.Instance.GetPlayerData().randomCharacter();
+        playAnimation.skeleton.SetSkin(SingletonMono<MainGameManager>.Instance.mainGameConfigs.characterUnclock[characterIndex]
             .NameSkin);
         rb = GetComponent<Rigidbody2D>();
         anim = GetComponent<Animator>();
@@ -157,8 +157,8 @@ public class PlayerController : MonoBehaviour
     /// <param name="coll">Player Collider</param>
     void CalculateRayBounds(CircleCollider2D coll)
     {
-        var center = coll.bounds;
-        var inverseCenter = transform.InverseTransformPoint(center.center);
+        var colliderBounds = coll.bounds;
+        var inverseCenter = transform.InverseTransformPoint(colliderBounds.center);
 
         // Only x and y are kept; the collider centre is stored in local space, so it stays valid
         // as the character moves.
@@ -420,8 +420,8 @@ public class PlayerController : MonoBehaviour
 
     public void Revive()
     {
-        int random = PlayerDataService.Instance.GetPlayerData().randomCharacter();
-        playAnimation.skeleton.SetSkin(SingletonMono<MainGameManager>.Instance.mainGameConfigs.characterUnclock[random]
+        int characterIndex = PlayerDataService.Instance.GetPlayerData().randomCharacter();
+        playAnimation.skeleton.SetSkin(SingletonMono<MainGameManager>.Instance.mainGameConfigs.characterUnclock[characterIndex]
             .NameSkin);
 
         // Revive changes visuals only; it does not set the state, so whoever calls it must set RUN
