@@ -206,8 +206,8 @@ public class PlayerInput : MoreMountains.Tools.Singleton<PlayerInput>
 
         // The cast truncates, so only a whole x component of 1 or -1 tilts the camera. Straight or
         // vertical moves pass 0.
-        var count = (int)direction.x;
-        RotateCamera(count * cameraAngle);
+        var directionX = (int)direction.x;
+        RotateCamera(directionX * cameraAngle);
 
         // Progress is taken from the tap count, not the reached point. With dataCount 200 and
         // pointIndex 20, this gives 10. Marks stop below 90 percent.
@@ -238,8 +238,8 @@ public class PlayerInput : MoreMountains.Tools.Singleton<PlayerInput>
         if (isHelp && !isJump && pointIndex == reachedPointIndex && RoadManager.Instance.pitchRate == 1 && scoreIndex != scoreText.Perfect
             && reachedPointIndex + 1 < RoadManager.Instance.RoadPoint.pointDatas.Count)
         {
-            int index2 = (int)direction.y;
-            isTurn = index2 > 0;
+            int directionY = (int)direction.y;
+            isTurn = directionY > 0;
 
             var direcStraight = controller.Direction;
 
@@ -330,13 +330,13 @@ public class PlayerInput : MoreMountains.Tools.Singleton<PlayerInput>
                         // speed. It does not tap on the final milestone.
                         if (GameConst.IS_AUTO_PLAY && currStar != -1 && currStar != 3)
                         {
-                            Sequence a = DOTween.Sequence();
+                            Sequence autoTap = DOTween.Sequence();
 
                             float delay = 0.9f / controller.runSpeed;
 
-                            a.AppendInterval(delay).
+                            autoTap.AppendInterval(delay).
                                 OnComplete(() => {
-                                    a.Kill();
+                                    autoTap.Kill();
                                     this.PressedHandler(null, EventArgs.Empty);
                                 });
                            
@@ -367,13 +367,13 @@ public class PlayerInput : MoreMountains.Tools.Singleton<PlayerInput>
                 // Auto-play schedules a tap at every ordinary point.
                 if (GameConst.IS_AUTO_PLAY)
                 {
-                    Sequence a = DOTween.Sequence();
+                    Sequence autoTap = DOTween.Sequence();
 
                     float delay = 0.9f / controller.runSpeed;
 
-                    a.AppendInterval(delay).
+                    autoTap.AppendInterval(delay).
                         OnComplete(() => {
-                            a.Kill();
+                            autoTap.Kill();
                             this.PressedHandler(null, EventArgs.Empty);
                         });
                 }
@@ -387,9 +387,9 @@ public class PlayerInput : MoreMountains.Tools.Singleton<PlayerInput>
         // from a caller would go out of range.
         RoadManager.Instance.milestones[star].sprite = RoadManager.Instance.starActiveSprite;
 
-        Sequence a = DOTween.Sequence();
+        Sequence starPop = DOTween.Sequence();
 
-        a.Append(RoadManager.Instance.milestones[star].gameObject.transform.DOScale(new Vector3(1.3f, 1.3f, 1.3f), 0.2f)).
+        starPop.Append(RoadManager.Instance.milestones[star].gameObject.transform.DOScale(new Vector3(1.3f, 1.3f, 1.3f), 0.2f)).
             AppendInterval(0.3f).
             Append(RoadManager.Instance.milestones[star].gameObject.transform.DOScale(new Vector3(0.55f, 0.55f, 0.55f), 0.2f)).SetAutoKill();
 
@@ -475,8 +475,8 @@ public class PlayerInput : MoreMountains.Tools.Singleton<PlayerInput>
 
             transform.position = respawnRoadPoint.position;
 
-            var count = (int)direction.x;
-            RotateCamera(count * cameraAngle, true);
+            var directionX = (int)direction.x;
+            RotateCamera(directionX * cameraAngle, true);
         });
     }
     private void RotateCamera(float angle, bool reset = false)
@@ -617,8 +617,8 @@ public class PlayerInput : MoreMountains.Tools.Singleton<PlayerInput>
             float angle = direction.y < 0 ? 180 : -90 * direction.x;
             newRotation = Quaternion.AngleAxis(angle, Vector3.forward);
 
-            var count = (int)direction.x;
-            RotateCamera(count * cameraAngle);
+            var directionX = (int)direction.x;
+            RotateCamera(directionX * cameraAngle);
 
             float currTime = RoadManager.Instance.RoadPoint.pointDatas[index].timeAppear;
             float _timeToReach = RoadManager.Instance.CurAudio.time;
