@@ -253,44 +253,44 @@ public class EffectController : SingletonMono<EffectController>
     void EffectPerfectTap(Vector3 pos, Sequence sequence)
     {
         // When every perfect effect is active, a fast streak adds one more copy to the pool.
-        GameObject temp = GetPoolIndex(poolEffect0);
-        if (temp == null)
+        GameObject perfectEffect = GetPoolIndex(poolEffect0);
+        if (perfectEffect == null)
         {
-            temp = Instantiate(Effects[0], posEffects[0]);
-            poolEffect0.Add(temp);
+            perfectEffect = Instantiate(Effects[0], posEffects[0]);
+            poolEffect0.Add(perfectEffect);
         }
-        temp.SetActive(true);
+        perfectEffect.SetActive(true);
         // Colour climbs with combo from white at 1 to 2 up to magenta at 6; 7 or more uses the
         // extra flag of changeColor.
         switch (curCombo)
         {
             case 1:
             case 2:
-                temp.GetComponent<effect_Perfect>().changeColor(Color.white);
+                perfectEffect.GetComponent<effect_Perfect>().changeColor(Color.white);
                 break;
             case 3:
-                temp.GetComponent<effect_Perfect>().changeColor(Color.yellow);
+                perfectEffect.GetComponent<effect_Perfect>().changeColor(Color.yellow);
                 break;
             case 4:
-                temp.GetComponent<effect_Perfect>().changeColor(new Color(1f, 47 / 255f, 0f, 1f));
+                perfectEffect.GetComponent<effect_Perfect>().changeColor(new Color(1f, 47 / 255f, 0f, 1f));
                 break;
             case 5:
-                temp.GetComponent<effect_Perfect>().changeColor(Color.red);
+                perfectEffect.GetComponent<effect_Perfect>().changeColor(Color.red);
                 break;
             case 6:
-                temp.GetComponent<effect_Perfect>().changeColor(new Color(241 / 255f, 0f, 1f, 1f));
+                perfectEffect.GetComponent<effect_Perfect>().changeColor(new Color(241 / 255f, 0f, 1f, 1f));
                 break;
             default:
-                temp.GetComponent<effect_Perfect>().changeColor(Color.white, true);
+                perfectEffect.GetComponent<effect_Perfect>().changeColor(Color.white, true);
                 break;
         }
-        temp.transform.position = pos;
+        perfectEffect.transform.position = pos;
 
         // Each perfect effect hides itself after one second.
         sequence.AppendInterval(1).OnComplete(() =>
         {
             sequence.Kill();
-            temp.SetActive(false);
+            perfectEffect.SetActive(false);
         });
 
     }
