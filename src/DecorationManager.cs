@@ -173,8 +173,6 @@ public class DecorationManager : SingletonMono<DecorationManager>
     {
         GameObject decoClone = Instantiate(decoPrefab.gameObject, transform);
 
-        DecorationObj decoObj = decoClone.GetComponent<DecorationObj>();
-
-        return decoObj;
+        return decoClone.GetComponent<DecorationObj>();
     }
 }

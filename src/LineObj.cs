@@ -486,9 +486,7 @@ public class LineObj : MonoBehaviour
     BoxCollider2D CreateNewBox()
     {
         var obj = Instantiate(lineBoxPrefab, transform);
-        var box = obj.GetComponent<BoxCollider2D>();
-
-        return box;
+        return obj.GetComponent<BoxCollider2D>();
     }
 
     Vector3 GetHeadLinePosition(LineInfo info, float headSpriteHeight)

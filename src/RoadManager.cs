@@ -914,8 +914,7 @@ public class RoadManager : MoreMountains.Tools.Singleton<RoadManager>
     public string GetCompletedPercent()
     {
         // Rounded to a whole percent, e.g. 0.256 shows as "26%".
-        var per = System.Math.Round(currentJourneyPercent * 100, 0) + "%";
-        return per;
+        return System.Math.Round(currentJourneyPercent * 100, 0) + "%";
     }
 
     #region Sound Controller

@@ -95,8 +95,7 @@ public class RoadPoints
         // An i past the end yields Vector3.zero instead of throwing; a negative i still throws.
         if (i < pointDatas.Count)
         {
-            Vector3 position = pointDatas[i].position;
-            return position;
+            return pointDatas[i].position;
         }
         return Vector3.zero;
     }
