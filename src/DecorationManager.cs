@@ -45,7 +45,7 @@ public class DecorationManager : SingletonMono<DecorationManager>
     public void PrepareDecorations()
     {
         // CreateNew instantiates decoPrefab, so InitDecoration must have set it first.
-        for (var i = 0; i < 5; i++)
+        for (var i = 0; i < numberOfFirstDecos; i++)
         {
             PushDecoBackToPool(CreateNew());
         }
