@@ -51,12 +51,12 @@ public class LocalPushManager : SingletonMono<LocalPushManager>
 		LocalNotification.CancelNotification(id);
 		DateTime now = DateTime.Now;
 
-		long num = datetime.Ticks - now.Ticks;
+		long ticksFromNow = datetime.Ticks - now.Ticks;
 		// Ticks are 100 ns, so dividing by 10,000,000 gives whole seconds from now. For example,
 		// 90 minutes ahead gives 5400, and a past datetime gives a negative delay.
-		long num2 = num / 10000000L;
+		long secondsFromNow = ticksFromNow / 10000000L;
 		Debug.LogError("Add Local Push:" + text + "," + datetime.ToString());
-		LocalNotification.SendNotification(id, num2, caption, text, new Color32(byte.MaxValue, 68, 68, byte.MaxValue), true, true, true, "drawable/app_icon", LocalNotification.NotificationExecuteMode.ExactAndAllowWhileIdle);
+		LocalNotification.SendNotification(id, secondsFromNow, caption, text, new Color32(byte.MaxValue, 68, 68, byte.MaxValue), true, true, true, "drawable/app_icon", LocalNotification.NotificationExecuteMode.ExactAndAllowWhileIdle);
 	}
 
 	public void RemoveAllPush()
