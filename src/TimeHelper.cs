@@ -44,48 +44,48 @@ public class TimeHelper
     /// </summary>
     public static string ConverSecondToText(int second)
     {
-        int secCounter = second / 3600;
-        int levelCounter1 = (second % 3600) / 60;
-        int levelCounter0 = (second % 3600) % 60;
+        int hours = second / 3600;
+        int minutes = (second % 3600) / 60;
+        int seconds = (second % 3600) % 60;
 
         String displayTime = "00";
 
-        String time0 = "00";
-        String time1 = "00";
-        String time2 = "00";
+        String hoursText = "00";
+        String minutesText = "00";
+        String secondsText = "00";
 
-        if (secCounter < 10)
+        if (hours < 10)
         {
-            time0 = "0" + secCounter;
+            hoursText = "0" + hours;
         } else
         {
-            time0 = secCounter.ToString();
+            hoursText = hours.ToString();
         }
 
-        if (levelCounter1 < 10)
+        if (minutes < 10)
         {
-            time1 = "0" + levelCounter1;
+            minutesText = "0" + minutes;
         }
         else
         {
-            time1 = levelCounter1.ToString();
+            minutesText = minutes.ToString();
         }
 
-        if (levelCounter0 < 10)
+        if (seconds < 10)
         {
-            time2 = "0" + levelCounter0;
+            secondsText = "0" + seconds;
         }
         else
         {
-            time2 = levelCounter0.ToString();
+            secondsText = seconds.ToString();
         }
 
-        if (secCounter > 0)
+        if (hours > 0)
         {
-            displayTime = time0 + " : " + time1 + " : " + time2;
+            displayTime = hoursText + " : " + minutesText + " : " + secondsText;
         } else
         {
-            displayTime = time1 + " : " + time2;
+            displayTime = minutesText + " : " + secondsText;
         }
 
         return displayTime;
