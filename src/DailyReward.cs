@@ -33,25 +33,25 @@ public class DailyReward : MonoBehaviour
   public void SetDatetimeCloseGame()
   {
     // Year is dropped. The largest value, 12312359, still fits in an int.
-    var i = int.Parse(DateTime.Now.ToString("MMddHHmm"));
+    var closeStamp = int.Parse(DateTime.Now.ToString("MMddHHmm"));
 
-    PlayerPrefs.SetInt(GameConst.PREFER_DateTimeClose, i);
+    PlayerPrefs.SetInt(GameConst.PREFER_DateTimeClose, closeStamp);
     PlayerPrefs.Save();
 
 
     // Cancels ids 11 to 13 before registering them again, so repeated calls do not stack
     // reminders.
-    for (int i1 = 0; i1 < 3; i1++)
+    for (int i = 0; i < 3; i++)
      {
-     Evvezo.Push.NotificationManager.Instance.CancelNotification(IDNotification + i1);
+     Evvezo.Push.NotificationManager.Instance.CancelNotification(IDNotification + i);
      }
 
-    for (int i2 = 0; i2 < 3; i2++)
+    for (int i = 0; i < 3; i++)
     {
       ExtraData extraData = new ExtraData();
       extraData.info="Magic Dash";
     // Three reminders with delays 86400, 172800 and 259200, using ids 11, 12 and 13.
-    AmaNotificationData data = new AmaNotificationData(IDNotification + i2, 86400 * (i2+1)
+    AmaNotificationData data = new AmaNotificationData(IDNotification + i, 86400 * (i+1)
       , "Let's play and get your daily reward!", string.Empty, "DATETIMECLOSE", JsonUtility.ToJson(extraData));
     data.app_icon = GameConst.iconNotifyAlpha;
     data.type = 7;
@@ -97,16 +97,16 @@ public class DailyReward : MonoBehaviour
   {
     if(PlayerPrefs.HasKey(GameConst.PREFER_DateTimeClose))
     {
-      var i = PlayerPrefs.GetInt(GameConst.PREFER_DateTimeClose,0);
+      var closeStamp = PlayerPrefs.GetInt(GameConst.PREFER_DateTimeClose,0);
     // The stored MMddHHmm has no year: it is taken as the last such time before now, so a month
     // or year change counts only the time that passed. It fires once more than a whole day passed.
-    var close = new DateTime(DateTime.Now.Year, i / 1000000, 1, i / 100 % 100, i % 100, 0).AddDays(i / 10000 % 100 - 1);
+    var close = new DateTime(DateTime.Now.Year, closeStamp / 1000000, 1, closeStamp / 100 % 100, closeStamp % 100, 0).AddDays(closeStamp / 10000 % 100 - 1);
     if (close > DateTime.Now)
     {
       close = close.AddYears(-1);
     }
-    var j = (int)(DateTime.Now - close).TotalMinutes;
-     if (j > 24 * 60)
+    var minutesPassed = (int)(DateTime.Now - close).TotalMinutes;
+     if (minutesPassed > 24 * 60)
     {
       // Runs 1.5 s later. It saves the new close time first so the reward cannot fire twice, then
       // adds the song, refreshes the views and saves.
