@@ -306,13 +306,13 @@ public class PlayerDataService : Singleton<PlayerDataService>
     {
         if (playerData.gameData.songDic.Count < Singleton<ConfigManager>.Instance.configSongData.count)
         {
-            int iD = playerData.gameData.songDic.Count;
-            if (!playerData.gameData.songDic.ContainsKey(iD))
+            int newSongID = playerData.gameData.songDic.Count;
+            if (!playerData.gameData.songDic.ContainsKey(newSongID))
             {
-                playerData.gameData.songDic.Add(iD, 0);
-                CheckSongUnlockAnalytic(iD);
+                playerData.gameData.songDic.Add(newSongID, 0);
+                CheckSongUnlockAnalytic(newSongID);
                 playerData.isGiftSong = true;
-                playerData.IDSongGift = iD;
+                playerData.IDSongGift = newSongID;
             }
 
         }
