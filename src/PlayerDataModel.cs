@@ -51,9 +51,7 @@ public class PlayerDataModel
 
     private string GetDeviceId()
     {
-        string result = String.Empty;
-        result = "ANR_" + SystemInfo.deviceUniqueIdentifier + DateTime.Now.Ticks;
-        return result;
+        return "ANR_" + SystemInfo.deviceUniqueIdentifier + DateTime.Now.Ticks;
     }
 
     /// <summary>
