@@ -249,7 +249,6 @@ public class MainGameManager : SingletonMono<MainGameManager>
         // LoadScene finishes on the next frame, so the menu and HUD are only re-enabled after the
         // yield below.
         SceneManager.LoadScene("SceneManager");
-        var es = EventSystem.current;
         yield return null;
 
          
