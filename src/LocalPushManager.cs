@@ -52,9 +52,9 @@ public class LocalPushManager : SingletonMono<LocalPushManager>
 		DateTime now = DateTime.Now;
 
 		long ticksFromNow = datetime.Ticks - now.Ticks;
-		// Ticks are 100 ns, so dividing by 10,000,000 gives whole seconds from now. For example,
+		// Ticks are 100 ns, so dividing by TicksPerSecond gives whole seconds from now. For example,
 		// 90 minutes ahead gives 5400, and a past datetime gives a negative delay.
-		long secondsFromNow = ticksFromNow / 10000000L;
+		long secondsFromNow = ticksFromNow / TimeSpan.TicksPerSecond;
 		Debug.LogError("Add Local Push:" + text + "," + datetime.ToString());
 		LocalNotification.SendNotification(id, secondsFromNow, caption, text, new Color32(byte.MaxValue, 68, 68, byte.MaxValue), true, true, true, "drawable/app_icon", LocalNotification.NotificationExecuteMode.ExactAndAllowWhileIdle);
 	}
